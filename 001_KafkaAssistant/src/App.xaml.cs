@@ -1,0 +1,44 @@
+using System.Security.Policy;
+using System.Windows;
+using KafkaAssistant.Utils;
+using KafkaAssistant.ViewModels;
+using log4net;
+using log4net.Config;
+
+namespace KafkaAssistant
+{
+    public partial class App
+    {
+        protected override void OnExit(ExitEventArgs e)
+        {
+            base.OnExit(e);
+        }
+
+        /// <summary>
+        /// Builds the hidden main window first so it is Application.MainWindow, then shows the
+        /// startup window, which is the only visible window at launch.
+        /// </summary>
+        public App()
+        {
+            InitLogToProgramDir();
+            // The log directory property must be set before the configuration is read, so the file
+            // appender resolves its path under the program's log folder.
+            XmlConfigurator.Configure();
+            var mainWindow = new Views.MainWindow { DataContext = new MainViewModel() };
+            MainWindow = mainWindow;
+            mainWindow.ShowActivated = false;
+            mainWindow.Hide();
+            var window = new StartupWindow
+            {
+            };
+            window.Show();
+        }
+
+        private static void InitLogToProgramDir()
+        {
+            //log directory: ./log/ka/
+            GlobalContext.Properties["LogFileName"] = PathExtension.LogDirectory + "/ka/";
+            log4net.GlobalContext.Properties["LogFileName"] = PathExtension.LogDirectory + "/ka/";
+        }
+    }
+}
