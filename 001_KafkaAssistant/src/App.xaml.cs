@@ -9,6 +9,20 @@ namespace KafkaAssistant
 {
     public partial class App
     {
+        /// <summary>
+        /// The product's web site, for activation, update checks, buying and documentation. It
+        /// points at this machine; with nothing serving there those requests fail, which the
+        /// dialogs report.
+        /// </summary>
+        public static readonly string Host = "http://localhost";
+
+        /// <summary>
+        /// Whether this build came from an app store; it did not.
+        /// </summary>
+        public static readonly bool AppStore = false;
+
+        public static readonly string VersionNumber = typeof(App).Assembly.GetName().Version?.ToString() ?? "1.0.0.0";
+
         protected override void OnExit(ExitEventArgs e)
         {
             base.OnExit(e);
@@ -24,7 +38,7 @@ namespace KafkaAssistant
             // The log directory property must be set before the configuration is read, so the file
             // appender resolves its path under the program's log folder.
             XmlConfigurator.Configure();
-            var mainWindow = new Views.MainWindow { DataContext = new MainViewModel() };
+            var mainWindow = new Views.MainWindow();
             MainWindow = mainWindow;
             mainWindow.ShowActivated = false;
             mainWindow.Hide();

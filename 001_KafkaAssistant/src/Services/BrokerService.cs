@@ -9,6 +9,7 @@ using Confluent.Kafka;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Confluent.Kafka.Admin;
+using Microsoft.Extensions.Diagnostics.HealthChecks;
 
 namespace KafkaAssistant.Services
 {

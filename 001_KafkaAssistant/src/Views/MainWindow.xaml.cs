@@ -43,8 +43,8 @@ namespace KafkaAssistant.Views
                 });
             };
             InitializeComponent();
-            // DataContext is set by App before the window is shown, so this cast reads the
-            // MainViewModel created there.
+            // DataContext is the MainViewModel declared in the XAML, so the bindings and this
+            // field share one instance.
             _mainViewModel = (MainViewModel)DataContext;
             // Runs after InitializeComponent so SizeToContent from the XAML is already applied
             // when deciding whether to restore the saved size.
@@ -541,7 +541,7 @@ namespace KafkaAssistant.Views
 
         private void SettingButton_OnClick(object sender, RoutedEventArgs e)
         {
-            var settingWindow = new SettingWindow()
+            var settingWindow = new SettingDialog()
             {
                 WindowStartupLocation = WindowStartupLocation.CenterOwner,
                 Owner = Application.Current.MainWindow,

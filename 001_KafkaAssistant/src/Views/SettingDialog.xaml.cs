@@ -18,7 +18,7 @@ namespace KafkaAssistant.Views
     /// </summary>
     public partial class SettingDialog : Window
     {
-        public static readonly string JWT_SECRET_KEY = "YOUR_JWT_SECRET_KEY";
+        public const string JWT_SECRET_KEY = "YOUR_JWT_SECRET_KEY";
 
         public static readonly string JWT_SECRET_KEY_ = "YOUR_JWT_SECRET_KEY_2";
 
@@ -173,14 +173,13 @@ namespace KafkaAssistant.Views
 
         private void Buy_OnClick(object sender, RoutedEventArgs e)
         {
-            // On .NET Framework, Process.Start shell-executes the URL, which opens it in the
-            // default browser.
-            Process.Start(App.HOST + "/ka/buy");
+            // OpenUrl shell-executes the URL, which opens it in the default browser.
+            OpenUrlExtension.OpenUrl(App.Host + "/ka/buy");
         }
 
         private void WebSite_OnClick(object sender, RoutedEventArgs e)
         {
-            Process.Start(App.HOST + "/ka");
+            OpenUrlExtension.OpenUrl(App.Host + "/ka");
         }
 
         private void bgActivateBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
@@ -213,12 +212,12 @@ namespace KafkaAssistant.Views
                             if (code.Length == 36)
                             {
                                 json = Common.Get(
-                                    $"{App.HOST}/ka/activate/activateByUUID?uuid={code}&id={identifier}");
+                                    $"{App.Host}/ka/activate/activateByUUID?uuid={code}&id={identifier}");
                             }
                             else
                             {
                                 json = Common.Get(
-                                    $"{App.HOST}/ka/activate/activateByToken?token={code}&id={identifier}");
+                                    $"{App.Host}/ka/activate/activateByToken?token={code}&id={identifier}");
                             }
                         }
                         else
@@ -226,17 +225,17 @@ namespace KafkaAssistant.Views
                             if (code.Length == 36)
                             {
                                 json = Common.Get(
-                                    $"{App.HOST}/ka/activate/unActivateByUUID?uuid={code}&id={identifier}");
+                                    $"{App.Host}/ka/activate/unActivateByUUID?uuid={code}&id={identifier}");
                             }
                             else
                             {
                                 json = Common.Get(
-                                    $"{App.HOST}/ka/activate/unActivateByToken?token={code}&id={identifier}");
+                                    $"{App.Host}/ka/activate/unActivateByToken?token={code}&id={identifier}");
                             }
                         }
 
                         // Default options match property names case-sensitively, unlike the update
-                        // check, which passes MainWindow.JsonSerializerOptions.
+                        // check, which passes StaticValue.JsonSerializerOptions.
                         var activateResult = JsonSerializer.Deserialize<ActivateResult>(json);
 
                         e.Result = activateResult;
@@ -319,7 +318,7 @@ namespace KafkaAssistant.Views
             try
             {
                 checkUpdateDto = JsonSerializer.Deserialize<CheckUpdateDto>(
-                    Common.Get($"{App.HOST}/ka/activate/checkUpdate?version={App.VersionNumber}"), MainWindow.JsonSerializerOptions);
+                    Common.Get($"{App.Host}/ka/activate/checkUpdate?version={App.VersionNumber}"), ViewModels.Kafka.StaticValue.JsonSerializerOptions);
 
             }
             catch

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using KafkaAssistant.Utils;
 using KafkaAssistant.ViewModels;
 using KafkaAssistant.ViewModels.Kafka;
 using System.Diagnostics;
@@ -301,12 +302,12 @@ namespace KafkaAssistant.CustomControls.Pages
 
         private void Jolokia_OnClick(object sender, RoutedEventArgs e)
         {
-            Process.Start(App.Host + "/doc/ka/jolokia");
+            OpenUrlExtension.OpenUrl(App.Host + "/doc/ka/jolokia");
         }
         
         private void Jmx_OnClick(object sender, RoutedEventArgs e)
         {
-            Process.Start(App.Host + "/doc/ka/jmx");
+            OpenUrlExtension.OpenUrl(App.Host + "/doc/ka/jmx");
         }
         
 

@@ -1,4 +1,3 @@
-using KafkaAssistant.PropertyChanged;
 using log4net;
 using RestSharp;
 using System;

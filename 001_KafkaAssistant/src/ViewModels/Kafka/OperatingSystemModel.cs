@@ -1,4 +1,3 @@
-using KafkaAssistant.PropertyChanged;
 
 namespace KafkaAssistant.ViewModels.Kafka
 {

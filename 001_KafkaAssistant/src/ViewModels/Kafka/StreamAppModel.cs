@@ -1,4 +1,3 @@
-using KafkaAssistant.PropertyChanged;
 using System.Collections.ObjectModel;
 
 namespace KafkaAssistant.ViewModels.Kafka

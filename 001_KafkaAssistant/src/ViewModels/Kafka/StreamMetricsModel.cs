@@ -1,4 +1,3 @@
-using KafkaAssistant.PropertyChanged;
 using System.Text.Json.Serialization;
 
 namespace KafkaAssistant.ViewModels.Kafka
