@@ -61,9 +61,9 @@ namespace Comtellavex.Tests
         [Fact]
         public void ResetToNumberEarliestAndLatestCommitsOffsets()
         {
-            using var admin = Connect("reset:9092");
-            var cluster = LocalCluster.Start("reset:9092");
-            cluster.Partition("orders", 0, 100, 250).Commit("audit", "orders", 0, 120);
+            var cluster = LocalCluster.Start("reset:9092").Partition("orders", 0, 100, 250).Commit("audit", "orders", 0, 120);
+            using var admin = new AdminClient("reset:9092");
+            admin.init(null, null);
             admin.resetConsumerGroupOffset("audit", "orders", 0, 130L);
             Assert.Equal(130L, cluster.Committed("audit", "orders", 0));
             admin.resetConsumerGroupOffset("audit", "orders", 0, AdminClient.EARLIEST);
