@@ -1,6 +1,6 @@
 // Stand-in for the AvalonEdit text editor's highlighting registry, which no registry here serves:
 // the members MainWindow calls. It reads an XSHD definition's name and its rules (spans, keywords
-// and regex rules) and keeps registered definitions by name and extension; it colours nothing.
+// and regex rules) and keeps registered definitions by name; it colours nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,27 +25,17 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     public class HighlightingManager : IHighlightingDefinitionReferenceResolver
     {
         private readonly Dictionary<string, IHighlightingDefinition> _byName = new();
-        private readonly Dictionary<string, IHighlightingDefinition> _byExtension = new(StringComparer.OrdinalIgnoreCase);
 
         public static HighlightingManager Instance { get; } = new();
 
         public void RegisterHighlighting(string name, string[] extensions, IHighlightingDefinition highlighting)
         {
-            lock (_byName)
-            {
-                _byName[name] = highlighting;
-                foreach (var extension in extensions ?? Array.Empty<string>()) _byExtension[extension] = highlighting;
-            }
+            lock (_byName) _byName[name] = highlighting;
         }
 
         public IHighlightingDefinition? GetDefinition(string name)
         {
             lock (_byName) return _byName.TryGetValue(name, out var definition) ? definition : null;
-        }
-
-        public IHighlightingDefinition? GetDefinitionByExtension(string extension)
-        {
-            lock (_byName) return _byExtension.TryGetValue(extension, out var definition) ? definition : null;
         }
     }
 }

@@ -194,8 +194,6 @@ namespace java.util.concurrent
             this.constant = constant;
         }
 
-        public string name() => constant;
-
         public override string toString() => constant;
     }
 }

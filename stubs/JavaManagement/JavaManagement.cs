@@ -55,8 +55,6 @@ namespace javax.management
                 throw new MalformedObjectNameException("Key properties cannot be empty: " + name);
         }
 
-        public string getDomain() => domain;
-
         public string getKeyProperty(string property) => properties.TryGetValue(property, out var value) ? value : null;
 
         public bool isPattern() => propertyListPattern || domain.Contains('*') || domain.Contains('?') ||
@@ -161,11 +159,6 @@ namespace JmxStandIn
         public static LocalMBeanServer Start(string host, int port, string username = null, string password = null)
         {
             lock (Servers) return Servers[host + ":" + port] = new LocalMBeanServer(username, password);
-        }
-
-        public static void Stop(string host, int port)
-        {
-            lock (Servers) Servers.Remove(host + ":" + port);
         }
 
         internal static LocalMBeanServer Find(string host, int port)

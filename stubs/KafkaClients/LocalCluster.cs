@@ -57,8 +57,6 @@ namespace KafkaStandIn
         public long? Committed(string groupId, string topic, int partition) =>
             Groups.TryGetValue(groupId, out var g) && g.Offsets.TryGetValue(new TopicPartition(topic, partition), out var o) ? o : null;
 
-        public bool HasGroup(string groupId) => Groups.ContainsKey(groupId);
-
         internal Group GroupOf(string groupId)
         {
             if (!Groups.TryGetValue(groupId, out var group)) Groups[groupId] = group = new Group();
