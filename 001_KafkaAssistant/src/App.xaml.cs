@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Security.Policy;
 using System.Windows;
 using KafkaAssistant.Utils;
@@ -11,8 +12,8 @@ namespace KafkaAssistant
     {
         /// <summary>
         /// The product's web site, for activation, update checks, buying and documentation. It
-        /// points at this machine; with nothing serving there those requests fail, which the
-        /// dialogs report.
+        /// points at this machine; with nothing serving there, activation reports that it failed
+        /// and the update check shows that no update is required.
         /// </summary>
         public static readonly string Host = "http://localhost";
 
@@ -34,6 +35,9 @@ namespace KafkaAssistant
         /// </summary>
         public App()
         {
+            // The stored language picks the texts of Properties.Resources; a change in the settings
+            // dialog takes effect at the next start.
+            CultureInfo.CurrentUICulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(KafkaAssistant.Properties.Settings.Default.Language);
             InitLogToProgramDir();
             // The log directory property must be set before the configuration is read, so the file
             // appender resolves its path under the program's log folder.

@@ -11,6 +11,7 @@ namespace KafkaAssistant.ViewModels
     {
         private int _selectedIndex;
         private bool _notificationPopupOpen;
+        private bool _freeTrial;
 
         public MainViewModel()
         {
@@ -32,13 +33,23 @@ namespace KafkaAssistant.ViewModels
         }
 
         /// <summary>
+        /// Whether the last trial check found no activated user; the licence button shows only then.
+        /// </summary>
+        public bool FreeTrial
+        {
+            get => _freeTrial;
+            set => SetField(ref _freeTrial, value);
+        }
+
+        /// <summary>
         /// The trial check: unless an activated user is stored whose token still passes the
         /// signature check, the notice offering to buy a licence is opened.
         /// </summary>
         public void TimeAndFreeTrial()
         {
             var user = User.GetUser();
-            if (user == null || Common.CheckJwtToken(user.token) == null)
+            FreeTrial = user == null || Common.CheckJwtToken(user.token) == null;
+            if (FreeTrial)
             {
                 NotificationPopupOpen = true;
             }

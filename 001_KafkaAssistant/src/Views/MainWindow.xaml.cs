@@ -450,7 +450,8 @@ namespace KafkaAssistant.Views
                                             FailedStreamThreads = streamMetricsModel.FailedStreamThreads,
                                             IsExpanded = false,
                                             Topology = streamMetricsModel.Topology,
-                                            TopologyImage = streamMetricsModel.TopologyImage
+                                            TopologyImage = streamMetricsModel.TopologyImage,
+                                            Version = streamMetricsModel.Version
                                         });
                                     }
                                     temp.Add(newStreamAppModel);
@@ -481,7 +482,8 @@ namespace KafkaAssistant.Views
                                                 FailedStreamThreads = streamMetricsModel.FailedStreamThreads,
                                                 IsExpanded = false,
                                                 Topology = streamMetricsModel.Topology,
-                                                TopologyImage = streamMetricsModel.TopologyImage
+                                                TopologyImage = streamMetricsModel.TopologyImage,
+                                                Version = streamMetricsModel.Version
                                             });
                                         }
                                     }
@@ -715,14 +717,22 @@ namespace KafkaAssistant.Views
                 var viewModel = e.AddedItems[0];
                 if (viewModel is KafkaConnectorViewModel kafkaConnectorViewModel)
                 {
-                    if (kafkaConnectorViewModel.Topics.Count == 0)
+                    try
                     {
-                        await kafkaConnectorViewModel.UpdateTopicsAsync();
-                    }
+                        if (kafkaConnectorViewModel.Topics.Count == 0)
+                        {
+                            await kafkaConnectorViewModel.UpdateTopicsAsync();
+                        }
 
-                    if (kafkaConnectorViewModel.Configs.Count == 0)
+                        if (kafkaConnectorViewModel.Configs.Count == 0)
+                        {
+                            await kafkaConnectorViewModel.UpdateConfigsAsync();
+                        }
+                    }
+                    catch (Exception exception)
                     {
-                        await kafkaConnectorViewModel.UpdateConfigsAsync();
+                        Logger.Error(exception);
+                        XMessageBox.Show(exception.Message, this, false, null, "warning");
                     }
 
                     // Marked handled so the selection change does not bubble to
