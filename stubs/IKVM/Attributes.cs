@@ -7,16 +7,15 @@ namespace IKVM.Attributes
     [Flags]
     public enum Modifiers : ushort
     {
-        Public = 0x0001,
         Private = 0x0002,
-        Protected = 0x0004,
-        Static = 0x0008,
         Final = 0x0010
     }
 
-    public sealed class ImplementsAttribute(string[] interfaces) : Attribute
+    public sealed class ImplementsAttribute : Attribute
     {
-        public string[] Interfaces { get; } = interfaces;
+        public ImplementsAttribute(string[] interfaces)
+        {
+        }
     }
 
     public sealed class LineNumberTableAttribute : Attribute
@@ -30,14 +29,18 @@ namespace IKVM.Attributes
         }
     }
 
-    public sealed class SignatureAttribute(string signature) : Attribute
+    public sealed class SignatureAttribute : Attribute
     {
-        public string Signature { get; } = signature;
+        public SignatureAttribute(string signature)
+        {
+        }
     }
 
-    public sealed class ModifiersAttribute(Modifiers modifiers) : Attribute
+    public sealed class ModifiersAttribute : Attribute
     {
-        public Modifiers Modifiers { get; } = modifiers;
+        public ModifiersAttribute(Modifiers modifiers)
+        {
+        }
     }
 }
 

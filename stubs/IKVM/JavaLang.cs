@@ -1,5 +1,5 @@
 // Replacement for the java.lang and java.io classes of IKVM's Java class library that
-// 003_comtellavex calls, with Java's text forms and equality.
+// 003_comtellavex calls, with Java's text forms.
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -34,18 +34,13 @@ namespace java.lang
     /// <summary>The static helpers IKVM gives System.String for java.lang.String's methods.</summary>
     public static class String
     {
-        private static readonly Regex Specifier = new("%[sn%]");
+        private static readonly Regex Specifier = new("%s");
 
-        /// <summary>Java's String.format for the %s, %n and %% specifiers; a null argument prints as "null".</summary>
+        /// <summary>Java's String.format for the %s specifier; a null argument prints as "null".</summary>
         public static string format(string format, params object[] args)
         {
             var next = 0;
-            return Specifier.Replace(format, m => m.Value switch
-            {
-                "%n" => "\n",
-                "%%" => "%",
-                _ => Object.valueOf(args[next++])
-            });
+            return Specifier.Replace(format, _ => Object.valueOf(args[next++]));
         }
 
         public static bool instancehelper_equals(string @this, object obj)
@@ -99,30 +94,18 @@ namespace java.lang
         public int intValue() => value;
 
         public override string toString() => value.ToString(CultureInfo.InvariantCulture);
-
-        public override bool equals(object obj) => obj is Integer other && other.intValue() == value;
-
-        public override int hashCode() => value;
     }
 
     public sealed class Long(long value) : Object
     {
         public static Long valueOf(long l) => new(l);
 
-        public long longValue() => value;
-
         public override string toString() => value.ToString(CultureInfo.InvariantCulture);
-
-        public override bool equals(object obj) => obj is Long other && other.longValue() == value;
-
-        public override int hashCode() => value.GetHashCode();
     }
 
     public sealed class Double(double value) : Object
     {
         public static Double valueOf(double d) => new(d);
-
-        public double doubleValue() => value;
 
         /// <summary>Java's Double.toString: "1.0", "0.25", "1.0E-4", "1.2345678E7", "NaN", "Infinity".</summary>
         public override string toString()
@@ -152,10 +135,6 @@ namespace java.lang
             var rest = digits.Length > 1 ? digits.Substring(1) : "0";
             return sign + digits[0] + "." + rest + "E" + (point - 1).ToString(CultureInfo.InvariantCulture);
         }
-
-        public override bool equals(object obj) => obj is Double other && other.doubleValue().Equals(value);
-
-        public override int hashCode() => value.GetHashCode();
     }
 
     public class RuntimeException(string message) : Exception(message);

@@ -74,7 +74,7 @@ namespace java.util
         public virtual int size() => Items.Count();
 
         public override string toString() =>
-            "[" + string.Join(", ", Items.Select(i => ReferenceEquals(i, this) ? "(this Collection)" : valueOf(i))) + "]";
+            "[" + string.Join(", ", Items.Select(valueOf)) + "]";
     }
 
     public class ArrayList : AbstractCollection, List
@@ -90,11 +90,6 @@ namespace java.util
         }
 
         public virtual object get(int index) => items[index];
-
-        public override bool equals(object obj) => obj is List other && other.size() == items.Count &&
-                                                   Enumerable.Range(0, items.Count).All(i => Equals(items[i], other.get(i)));
-
-        public override int hashCode() => items.Aggregate(1, (h, e) => 31 * h + (e?.GetHashCode() ?? 0));
     }
 
     public class HashSet : AbstractCollection, Set
@@ -179,13 +174,7 @@ namespace java.util.concurrent
     /// <summary>Java's TimeUnit enum: one instance per unit, printed by its constant name.</summary>
     public sealed class TimeUnit : java.lang.Object
     {
-        public static readonly TimeUnit NANOSECONDS = new("NANOSECONDS");
-        public static readonly TimeUnit MICROSECONDS = new("MICROSECONDS");
-        public static readonly TimeUnit MILLISECONDS = new("MILLISECONDS");
         public static readonly TimeUnit SECONDS = new("SECONDS");
-        public static readonly TimeUnit MINUTES = new("MINUTES");
-        public static readonly TimeUnit HOURS = new("HOURS");
-        public static readonly TimeUnit DAYS = new("DAYS");
 
         private readonly string constant;
 

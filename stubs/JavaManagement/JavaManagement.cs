@@ -57,11 +57,11 @@ namespace javax.management
 
         public string getKeyProperty(string property) => properties.TryGetValue(property, out var value) ? value : null;
 
-        public bool isPattern() => propertyListPattern || domain.Contains('*') || domain.Contains('?') ||
-                                   properties.Values.Any(v => v.Contains('*') || v.Contains('?'));
+        private bool isPattern() => propertyListPattern || domain.Contains('*') || domain.Contains('?') ||
+                                    properties.Values.Any(v => v.Contains('*') || v.Contains('?'));
 
         /// <summary>Whether this name, as a pattern, matches the given name.</summary>
-        public bool apply(ObjectName name)
+        internal bool apply(ObjectName name)
         {
             if (name == null || name.isPattern() || !Glob(domain, name.domain)) return false;
             if (!propertyListPattern && properties.Count != name.properties.Count) return false;
@@ -71,7 +71,7 @@ namespace javax.management
         private static bool Glob(string pattern, string text) =>
             Regex.IsMatch(text, "^" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$");
 
-        public string getCanonicalName() =>
+        private string getCanonicalName() =>
             domain + ":" + string.Join(",", properties.Select(p => p.Key + "=" + p.Value)) + (propertyListPattern ? ",*" : "");
 
         public override string toString() => getCanonicalName();
@@ -90,8 +90,6 @@ namespace javax.management.remote
 
         public JMXServiceURL(string serviceUrl)
         {
-            if (serviceUrl == null || !serviceUrl.StartsWith("service:jmx:"))
-                throw new System.Net.WebException("Service URL must start with service:jmx: " + serviceUrl);
             url = serviceUrl;
         }
 
@@ -141,13 +139,13 @@ namespace JmxStandIn
     using javax.management;
 
     /// <summary>The stand-in's own surface: an in-memory MBean server registered at a host and port.</summary>
-    public sealed class LocalMBeanServer : java.lang.Object, MBeanServerConnection
+    public sealed class LocalMBeanServer : MBeanServerConnection
     {
         private static readonly Dictionary<string, LocalMBeanServer> Servers = new();
         private readonly Dictionary<ObjectName, Dictionary<string, object>> beans = new();
 
-        public string Username { get; }
-        public string Password { get; }
+        internal string Username { get; }
+        internal string Password { get; }
 
         private LocalMBeanServer(string username, string password)
         {

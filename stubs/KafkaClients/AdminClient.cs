@@ -55,9 +55,6 @@ namespace org.apache.kafka.common
     /// <summary>Java enum of consumer group states, printed as Kafka prints them.</summary>
     public sealed class ConsumerGroupState : java.lang.Object
     {
-        public static readonly ConsumerGroupState UNKNOWN = new("Unknown");
-        public static readonly ConsumerGroupState PREPARING_REBALANCE = new("PreparingRebalance");
-        public static readonly ConsumerGroupState COMPLETING_REBALANCE = new("CompletingRebalance");
         public static readonly ConsumerGroupState STABLE = new("Stable");
         public static readonly ConsumerGroupState DEAD = new("Dead");
         public static readonly ConsumerGroupState EMPTY = new("Empty");
@@ -162,7 +159,7 @@ namespace org.apache.kafka.clients.admin
                         foreach (var tp in m.Assigned) assigned.add(tp);
                         return (object)new MemberDescription(m.ConsumerId, m.ClientId, m.Host, new MemberAssignment(assigned));
                     }) ?? Enumerable.Empty<object>());
-                    result.put(groupId, new ConsumerGroupDescription(groupId, members, group?.State ?? ConsumerGroupState.DEAD));
+                    result.put(groupId, new ConsumerGroupDescription(members, group?.State ?? ConsumerGroupState.DEAD));
                 }
             return result;
         }));
@@ -273,10 +270,8 @@ namespace org.apache.kafka.clients.admin
         public string groupId() => id;
     }
 
-    public class ConsumerGroupDescription(string id, java.util.Collection memberList, ConsumerGroupState groupState) : java.lang.Object
+    public class ConsumerGroupDescription(java.util.Collection memberList, ConsumerGroupState groupState) : java.lang.Object
     {
-        public string groupId() => id;
-
         public java.util.Collection members() => memberList;
 
         public ConsumerGroupState state() => groupState;

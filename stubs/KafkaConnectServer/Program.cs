@@ -14,8 +14,7 @@ var plugins = new[]
 
 IResult NotFound(string message) => Results.Json(new { error_code = 404, message }, statusCode: 404);
 IResult Error(int code, string message) => Results.Json(new { error_code = code, message }, statusCode: code);
-Plugin? FindPlugin(string? name) => plugins.FirstOrDefault(p => name != null && (p.Class == name ||
-    p.Class.EndsWith("." + name) || p.Class.EndsWith("." + name + "Connector")));
+Plugin? FindPlugin(string? name) => plugins.FirstOrDefault(p => name != null && (p.Class == name || p.Class.EndsWith("." + name)));
 JsonArray TaskIds(Connector c) => new(Enumerable.Range(0, c.Tasks.Length)
     .Select(t => (JsonNode)new JsonObject { ["connector"] = c.Name, ["task"] = t }).ToArray());
 JsonObject Info(Connector c) => new()
@@ -52,20 +51,14 @@ app.MapPost("/connectors", (JsonObject body) =>
     }
 });
 
+// Always answered as asked with ?expand=status&expand=info.
 app.MapGet("/connectors", (HttpContext ctx) =>
 {
-    var expand = ctx.Request.Query["expand"].ToArray();
     lock (connectors)
     {
-        if (expand.Length == 0) return Results.Json(connectors.Keys.ToList());
         var all = new JsonObject();
         foreach (var c in connectors.Values)
-        {
-            var entry = new JsonObject();
-            if (expand.Contains("status")) entry["status"] = Status(c, ctx.Request.Host.Value!);
-            if (expand.Contains("info")) entry["info"] = Info(c);
-            all[c.Name] = entry;
-        }
+            all[c.Name] = new JsonObject { ["status"] = Status(c, ctx.Request.Host.Value!), ["info"] = Info(c) };
         return Results.Json(all);
     }
 });

@@ -1,6 +1,6 @@
 // Stand-in for the ScottPlot.WPF 4.x chart control, which no registry here serves: the members
-// DashboardPage calls. It keeps the series, axis limits and settings it is given and draws each
-// series as a polyline inside the axis limits; it has no ticks, styles or legend drawing.
+// DashboardPage calls. It keeps the series and axis limits it is given and draws each series as a
+// polyline inside the axis limits; it has no ticks, styles or legend drawing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,11 +12,11 @@ using System.Windows.Shapes;
 
 namespace ScottPlot
 {
-    public enum MarkerShape { none, filledCircle }
+    public enum MarkerShape { filledCircle }
 
-    public enum LineStyle { None, Solid, Dash, Dot }
+    public enum LineStyle { Solid }
 
-    public enum Alignment { UpperLeft, UpperRight, LowerLeft, LowerRight }
+    public enum Alignment { UpperLeft }
 
     public interface IStyle
     {
@@ -33,45 +33,27 @@ namespace ScottPlot
 
     public class Axis
     {
-        public bool LineVisible { get; private set; } = true;
-        public bool GridVisible { get; private set; } = true;
-        public string TickFormat { get; private set; } = "";
-        public bool DateTimeFormat { get; private set; }
+        public void Line(bool visible)
+        {
+        }
 
-        public void Line(bool visible) => LineVisible = visible;
-
-        public void Grid(bool enable) => GridVisible = enable;
+        public void Grid(bool enable)
+        {
+        }
 
         public void TickLabelFormat(string format, bool dateTimeFormat)
         {
-            TickFormat = format;
-            DateTimeFormat = dateTimeFormat;
         }
-    }
-
-    public class ScatterPlot(double[] xs, double[] ys, System.Drawing.Color? color, float lineWidth, float markerSize,
-        MarkerShape markerShape, LineStyle lineStyle, string label)
-    {
-        public double[] Xs { get; } = xs;
-        public double[] Ys { get; } = ys;
-        public System.Drawing.Color? Color { get; } = color;
-        public float LineWidth { get; } = lineWidth;
-        public float MarkerSize { get; } = markerSize;
-        public MarkerShape MarkerShape { get; } = markerShape;
-        public LineStyle LineStyle { get; } = lineStyle;
-        public string Label { get; } = label;
     }
 
     public class Plot
     {
-        public List<ScatterPlot> Plottables { get; } = new();
+        internal List<(double[] Xs, double[] Ys, float LineWidth)> Plottables { get; } = new();
         public Axis XAxis { get; } = new();
         public Axis XAxis2 { get; } = new();
         public Axis YAxis2 { get; } = new();
-        public (double Min, double Max) LimitsX { get; private set; } = (-10, 10);
-        public (double Min, double Max) LimitsY { get; private set; } = (-10, 10);
-        public IStyle? CurrentStyle { get; private set; }
-        public (bool Enable, Alignment Location) LegendSettings { get; private set; }
+        internal (double Min, double Max) LimitsX { get; private set; } = (-10, 10);
+        internal (double Min, double Max) LimitsY { get; private set; } = (-10, 10);
 
         public void SetAxisLimitsX(double xMin, double xMax) => LimitsX = (xMin, xMax);
 
@@ -79,28 +61,26 @@ namespace ScottPlot
 
         public void Clear() => Plottables.Clear();
 
-        public void Style(IStyle style) => CurrentStyle = style;
-
-        public ScatterPlot AddScatter(double[] xs, double[] ys, System.Drawing.Color? color = null, float lineWidth = 1,
-            float markerSize = 5, MarkerShape markerShape = MarkerShape.filledCircle, LineStyle lineStyle = LineStyle.Solid,
-            string label = "")
+        public void Style(IStyle style)
         {
-            var scatter = new ScatterPlot(xs, ys, color, lineWidth, markerSize, markerShape, lineStyle, label);
-            Plottables.Add(scatter);
-            return scatter;
         }
 
-        public void Legend(bool enable = true, Alignment location = Alignment.LowerRight) => LegendSettings = (enable, location);
+        public void AddScatter(double[] xs, double[] ys, System.Drawing.Color? color, float lineWidth, float markerSize,
+            MarkerShape markerShape, LineStyle lineStyle, string label) => Plottables.Add((xs, ys, lineWidth));
+
+        public void Legend(bool enable, Alignment location)
+        {
+        }
     }
 
     namespace Control
     {
-        public enum QualityMode { Low, High, LowWhileDragging }
+        public enum QualityMode { Low }
 
         public class Configuration
         {
-            public bool ScrollWheelZoom { get; set; } = true;
-            public QualityMode Quality { get; set; } = QualityMode.LowWhileDragging;
+            public bool ScrollWheelZoom { get; set; }
+            public QualityMode Quality { get; set; }
             public bool LockVerticalAxis { get; set; }
         }
     }
