@@ -13,7 +13,7 @@ namespace KafkaAssistant
         /// <summary>
         /// The product's web site, for activation, update checks, buying and documentation. It
         /// points at this machine; with nothing serving there, activation reports that it failed
-        /// and the update check shows that no update is required.
+        /// and so does the update check.
         /// </summary>
         public static readonly string Host = "http://localhost";
 

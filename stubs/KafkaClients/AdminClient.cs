@@ -100,7 +100,7 @@ namespace org.apache.kafka.clients.admin
             var jaas = config.get("sasl.jaas.config") as string;
             var user = jaas == null ? null : Regex.Match(jaas, "username=\"([^\"]*)\"").Groups[1].Value;
             var password = jaas == null ? null : Regex.Match(jaas, "password=\"([^\"]*)\"").Groups[1].Value;
-            var sasl = config.get("security.protocol") as string == "SASL_PLAINTEXT"
+            var sasl = (config.get("security.protocol") as string)?.StartsWith("SASL_") == true
                 ? new[] { config.get("sasl.mechanism") as string, user, password }
                 : null;
             return new AdminClient(config.get("bootstrap.servers") as string, sasl);

@@ -104,6 +104,9 @@ namespace Comtellavex.Tests
                 admin.getSaslJaasConfig("", null));
             admin.init(null, null);
             Assert.Equal(0, admin.getConsumerGroupInfo().size());
+            admin.setSecurityProtocol("SASL_SSL");
+            admin.init(null, null);
+            Assert.Equal(0, admin.getConsumerGroupInfo().size());
             admin.setSaslPassword("wrong");
             admin.init(null, null);
             Assert.Throws<KafkaException>(() => admin.getConsumerGroupInfo());

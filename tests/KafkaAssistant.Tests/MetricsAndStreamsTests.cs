@@ -27,8 +27,9 @@ namespace KafkaAssistant.Tests
                 .Register("kafka.server:type=ReplicaManager,name=PartitionCount", new Dictionary<string, object> { ["Value"] = java.lang.Integer.valueOf(partitions) })
                 .Register("kafka.server:type=ReplicaManager,name=LeaderCount", new Dictionary<string, object> { ["Value"] = java.lang.Integer.valueOf(7) })
                 .Register("kafka.server:type=KafkaRequestHandlerPool,name=RequestHandlerAvgIdlePercent", new Dictionary<string, object> { ["MeanRate"] = java.lang.Double.valueOf(0.75) });
-            foreach (var name in new[] { "BytesInPerSec", "BytesOutPerSec", "MessagesInPerSec" })
+            foreach (var name in new[] { "BytesInPerSec", "BytesOutPerSec" })
                 server.Register("kafka.server:type=BrokerTopicMetrics,name=" + name, Rates(10));
+            server.Register("kafka.server:type=BrokerTopicMetrics,name=MessagesInPerSec", Rates(3_000_000_000));
         }
 
         private static bool WaitFor(System.Func<bool> condition)
@@ -49,6 +50,7 @@ namespace KafkaAssistant.Tests
             Assert.Equal(7, broker.LeaderCountDataPoints.Last());
             Assert.Equal(0.75, broker.RequestHandlerAvgIdlePercentDataPoints.Last());
             Assert.Equal(3.5, broker.BytesInPerMinDataPoints.Last());
+            Assert.Equal(3_000_000_000, broker.BrokerModel.MessagesInPerSecModel.Count);
             Assert.Equal(-1, broker.BrokerModel.ActiveControllerCount);
             Assert.True(broker.Times.Last() > last);
             Assert.Equal(last, broker.Times[^2]);

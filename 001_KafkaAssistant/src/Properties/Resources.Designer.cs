@@ -21,6 +21,8 @@ namespace KafkaAssistant.Properties
 
         internal static CultureInfo Culture { get; set; }
 
+        internal static string BrokerConfig_advertised_host_name => ResourceManager.GetString("BrokerConfig_advertised_host_name", Culture);
+
         internal static string BrokerConfig_advertised_listeners => ResourceManager.GetString("BrokerConfig_advertised_listeners", Culture);
 
         internal static string BrokerConfig_advertised_port => ResourceManager.GetString("BrokerConfig_advertised_port", Culture);

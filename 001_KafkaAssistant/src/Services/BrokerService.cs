@@ -249,9 +249,9 @@ namespace KafkaAssistant.Services
                 var configResource = new ConfigResource() {Name = topic, Type = ResourceType.Topic};
                 var rss = new Dictionary<ConfigResource, List<ConfigEntry>>()
                 {
-                    {configResource, new List<ConfigEntry>() {new ConfigEntry() {Name = key, Value = value}}}
+                    {configResource, new List<ConfigEntry>() {new ConfigEntry() {Name = key, Value = value, IncrementalOperation = AlterConfigOpType.Set}}}
                 };
-                var taskResult = _adminClient.AlterConfigsAsync(rss);
+                var taskResult = _adminClient.IncrementalAlterConfigsAsync(rss);
                 taskResult.Wait();
             }
         }
@@ -363,6 +363,7 @@ namespace KafkaAssistant.Services
                     catch (Exception e)
                     {
                         Logger.Error("解析MessageHeader失败：", e);
+                        throw;
                     }
 
                 }

@@ -112,7 +112,7 @@ namespace KafkaAssistant.Utils
             switch (configItem.ToLower())
             {
                 case "advertised.host.name":
-                    return new string[] { "", Properties.Resources.BrokerConfig_advertised_port };
+                    return new string[] { "", Properties.Resources.BrokerConfig_advertised_host_name };
                 case "advertised.port":
                     return new string[] { "", Properties.Resources.BrokerConfig_advertised_port };
                 case "advertised.listeners":

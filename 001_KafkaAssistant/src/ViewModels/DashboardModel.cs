@@ -19,6 +19,7 @@ namespace KafkaAssistant.ViewModels
         /// Circle therefore runs off the UI thread, except when Start calls it directly.
         /// </summary>
         private readonly Timer _timer = new Timer();
+        private readonly object _circleLock = new object();
         private int _timerInterval = 4000;
 
         /// <summary>
@@ -290,7 +291,11 @@ namespace KafkaAssistant.ViewModels
             // interval (4 s at Middle). This call runs on the caller's thread, and later calls
             // come from the timer.
             Circle(null, null);
-            _timer.Start();
+            // The "Stop" frequency keeps the timer off.
+            if (TimerInterval > 0)
+            {
+                _timer.Start();
+            }
 
             IsRunning = true;
         }
@@ -336,101 +341,114 @@ namespace KafkaAssistant.ViewModels
 
         private void Circle(object source, ElapsedEventArgs e)
         {
-            // Without Jolokia the broker metrics are not read, so the timer is stopped and no
-            // point is added.
-            if (!_serverModel.JolokiaChecked)
+            // A tick that fires while another sample still runs is skipped, so only one sample at
+            // a time adds to and trims the collections.
+            if (!System.Threading.Monitor.TryEnter(_circleLock))
             {
-                Stop();
                 return;
             }
-
-            // One timestamp is taken per tick, so every series gets the same X and the points line
-            // up across charts.
-            var now = DateTime.Now;
-
-            // The last argument is true only while OsName is still empty. Once the first reply
-            // fills it, the operating system fields are no longer taken.
-            var brokerModel = MetricsService.Dashboard(_serverModel.Host, _serverModel.JolokiaPort, string.IsNullOrEmpty(OsName));
-
-            if (string.IsNullOrEmpty(OsName))
+            try
             {
-                OsName = brokerModel.OperatingSystemModel.Name;
-                OsArch = brokerModel.OperatingSystemModel.Arch;
+                // Without Jolokia the broker metrics are not read, so the timer is stopped and no
+                // point is added.
+                if (!_serverModel.JolokiaChecked)
+                {
+                    Stop();
+                    return;
+                }
+
+                // One timestamp is taken per tick, so every series gets the same X and the points line
+                // up across charts.
+                var now = DateTime.Now;
+
+                // The last argument is true only while OsName is still empty. Once the first reply
+                // fills it, the operating system fields are no longer taken.
+                var brokerModel = MetricsService.Dashboard(_serverModel.Host, _serverModel.JolokiaPort, string.IsNullOrEmpty(OsName));
+
+                if (string.IsNullOrEmpty(OsName))
+                {
+                    OsName = brokerModel.OperatingSystemModel.Name;
+                    OsArch = brokerModel.OperatingSystemModel.Arch;
+                }
+
+                PartitionCount = brokerModel.PartitionCount;
+                LeaderCount = brokerModel.LeaderCount;
+
+                PartitionCountDataPoints.Add(new DataPoint<int> { Value = brokerModel.PartitionCount, TimeStamp = now });
+                LeaderCountDataPoints.Add(new DataPoint<int> { Value = brokerModel.LeaderCount, TimeStamp = now });
+                OfflinePartitionCountDataPoints.Add(new DataPoint<int> { Value = brokerModel.OfflinePartitionsCount, TimeStamp = now });
+
+                // The oldest points are removed first, so each series keeps at most DotCount of the
+                // newest samples.
+                while (PartitionCountDataPoints.Count > DotCount)
+                {
+                    PartitionCountDataPoints.RemoveAt(0);
+                }
+
+                while (LeaderCountDataPoints.Count > DotCount)
+                {
+                    LeaderCountDataPoints.RemoveAt(0);
+                }
+
+                while (OfflinePartitionCountDataPoints.Count > DotCount)
+                {
+                    OfflinePartitionCountDataPoints.RemoveAt(0);
+                }
+
+                // The labels show Count, while the charts plot OneMinuteRate.
+                ByteIn = Common.SizeString(brokerModel.BytesInPerSecModel.Count);
+                ByteOut = Common.SizeString(brokerModel.BytesOutPerSecModel.Count);
+
+                BytesInPerMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.BytesInPerSecModel.OneMinuteRate, TimeStamp = now });
+                BytesOutPerMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.BytesOutPerSecModel.OneMinuteRate, TimeStamp = now });
+
+                while (BytesInPerMinDataPoints.Count > DotCount)
+                {
+                    BytesInPerMinDataPoints.RemoveAt(0);
+                }
+
+                while (BytesOutPerMinDataPoints.Count > DotCount)
+                {
+                    BytesOutPerMinDataPoints.RemoveAt(0);
+                }
+
+                MessageIn = Common.CountString(brokerModel.MessagesInPerSecModel.Count);
+
+                MessagesPreMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.OneMinuteRate, TimeStamp = now });
+                MessagesPreFiveMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.FiveMinuteRate, TimeStamp = now });
+                MessagesPreFifteenMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.FifteenMinuteRate, TimeStamp = now });
+
+                while (MessagesPreMinDataPoints.Count > DotCount)
+                {
+                    MessagesPreMinDataPoints.RemoveAt(0);
+                }
+
+                while (MessagesPreFiveMinDataPoints.Count > DotCount)
+                {
+                    MessagesPreFiveMinDataPoints.RemoveAt(0);
+                }
+
+                while (MessagesPreFifteenMinDataPoints.Count > DotCount)
+                {
+                    MessagesPreFifteenMinDataPoints.RemoveAt(0);
+                }
+
+                // This uses four decimals, e.g. 0.123456 becomes "0.1235". The chart receives the
+                // unrounded value.
+                RequestHandlerAvgIdlePercentString = brokerModel.RequestHandlerAvgIdlePercent.ToString("F4");
+                RequestHandlerAvgIdlePercentDataPoints.Add(new DataPoint<double> { Value = brokerModel.RequestHandlerAvgIdlePercent, TimeStamp = now });
+
+                while (RequestHandlerAvgIdlePercentDataPoints.Count > DotCount)
+                {
+                    RequestHandlerAvgIdlePercentDataPoints.RemoveAt(0);
+                }
+
+                SetAxisLimits(now);
             }
-
-            PartitionCount = brokerModel.PartitionCount;
-            LeaderCount = brokerModel.LeaderCount;
-
-            PartitionCountDataPoints.Add(new DataPoint<int> { Value = brokerModel.PartitionCount, TimeStamp = now });
-            LeaderCountDataPoints.Add(new DataPoint<int> { Value = brokerModel.LeaderCount, TimeStamp = now });
-            OfflinePartitionCountDataPoints.Add(new DataPoint<int> { Value = brokerModel.OfflinePartitionsCount, TimeStamp = now });
-
-            // The oldest points are removed first, so each series keeps at most DotCount of the
-            // newest samples.
-            while (PartitionCountDataPoints.Count > DotCount)
+            finally
             {
-                PartitionCountDataPoints.RemoveAt(0);
+                System.Threading.Monitor.Exit(_circleLock);
             }
-
-            while (LeaderCountDataPoints.Count > DotCount)
-            {
-                LeaderCountDataPoints.RemoveAt(0);
-            }
-
-            while (OfflinePartitionCountDataPoints.Count > DotCount)
-            {
-                OfflinePartitionCountDataPoints.RemoveAt(0);
-            }
-
-            // The labels show Count, while the charts plot OneMinuteRate.
-            ByteIn = Common.SizeString(brokerModel.BytesInPerSecModel.Count);
-            ByteOut = Common.SizeString(brokerModel.BytesOutPerSecModel.Count);
-
-            BytesInPerMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.BytesInPerSecModel.OneMinuteRate, TimeStamp = now });
-            BytesOutPerMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.BytesOutPerSecModel.OneMinuteRate, TimeStamp = now });
-
-            while (BytesInPerMinDataPoints.Count > DotCount)
-            {
-                BytesInPerMinDataPoints.RemoveAt(0);
-            }
-
-            while (BytesOutPerMinDataPoints.Count > DotCount)
-            {
-                BytesOutPerMinDataPoints.RemoveAt(0);
-            }
-
-            MessageIn = Common.CountString(brokerModel.MessagesInPerSecModel.Count);
-
-            MessagesPreMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.OneMinuteRate, TimeStamp = now });
-            MessagesPreFiveMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.FiveMinuteRate, TimeStamp = now });
-            MessagesPreFifteenMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.FifteenMinuteRate, TimeStamp = now });
-
-            while (MessagesPreMinDataPoints.Count > DotCount)
-            {
-                MessagesPreMinDataPoints.RemoveAt(0);
-            }
-
-            while (MessagesPreFiveMinDataPoints.Count > DotCount)
-            {
-                MessagesPreFiveMinDataPoints.RemoveAt(0);
-            }
-
-            while (MessagesPreFifteenMinDataPoints.Count > DotCount)
-            {
-                MessagesPreFifteenMinDataPoints.RemoveAt(0);
-            }
-
-            // This uses four decimals, e.g. 0.123456 becomes "0.1235". The chart receives the
-            // unrounded value.
-            RequestHandlerAvgIdlePercentString = brokerModel.RequestHandlerAvgIdlePercent.ToString("F4");
-            RequestHandlerAvgIdlePercentDataPoints.Add(new DataPoint<double> { Value = brokerModel.RequestHandlerAvgIdlePercent, TimeStamp = now });
-
-            while (RequestHandlerAvgIdlePercentDataPoints.Count > DotCount)
-            {
-                RequestHandlerAvgIdlePercentDataPoints.RemoveAt(0);
-            }
-
-            SetAxisLimits(now);
         }
 
         private void SetAxisLimits(DateTime now)

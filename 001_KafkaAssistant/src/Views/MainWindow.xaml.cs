@@ -181,14 +181,14 @@ namespace KafkaAssistant.Views
                         }
                         else
                         {
-                            // Only the search text is lowercased; the host string is compared as
-                            // is.
+                            // Both the search text and the host are lowercased, so the match
+                            // ignores case.
                             text = text.ToLower();
                             viewModel.BrokerMetadataModels.Clear();
                             List<BrokerMetadataModel> temp = new List<BrokerMetadataModel>();
                             foreach (BrokerMetadataModel brokerMetadataModel in viewModel.BrokerMetadataModelsCache)
                             {
-                                if ($"{brokerMetadataModel.Host}:{brokerMetadataModel.Port}".Contains(text))
+                                if ($"{brokerMetadataModel.Host}:{brokerMetadataModel.Port}".ToLower().Contains(text))
                                 {
                                     temp.Add(brokerMetadataModel);
                                 }
@@ -717,6 +717,9 @@ namespace KafkaAssistant.Views
                 var viewModel = e.AddedItems[0];
                 if (viewModel is KafkaConnectorViewModel kafkaConnectorViewModel)
                 {
+                    // Marked handled before the first await, while the event is still routed, so
+                    // the selection change does not bubble to Selector_OnSelectionChanged.
+                    e.Handled = true;
                     try
                     {
                         if (kafkaConnectorViewModel.Topics.Count == 0)
@@ -734,10 +737,6 @@ namespace KafkaAssistant.Views
                         Logger.Error(exception);
                         XMessageBox.Show(exception.Message, this, false, null, "warning");
                     }
-
-                    // Marked handled so the selection change does not bubble to
-                    // Selector_OnSelectionChanged.
-                    e.Handled = true;
                 }
             }
         }

@@ -311,8 +311,7 @@ namespace KafkaAssistant.Views
         {
             Thread.Sleep(2000);
 
-            // This local-version default is kept if the request or parsing fails. serverV then
-            // equals appV, which shows "No update required".
+            // A failed request or an unreadable reply leaves null, which is shown as a failed check.
             var checkUpdateDto = new CheckUpdateDto(App.VersionNumber);
 
             try
@@ -323,7 +322,7 @@ namespace KafkaAssistant.Views
             }
             catch
             {
-                // ignored
+                checkUpdateDto = null;
             }
 
             e.Result = checkUpdateDto;
@@ -331,7 +330,7 @@ namespace KafkaAssistant.Views
 
         private void bgCheckUpdateBackgroundWorker_RunWorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Null only when the server body is JSON null; that path counts as no update.
+            // Null when the request failed or the server body is JSON null.
             var checkUpdateDto = (CheckUpdateDto)e.Result;
             var app = new CheckUpdateDto(App.VersionNumber);
             long serverV = 0;
@@ -355,7 +354,9 @@ namespace KafkaAssistant.Views
             UpdateProgressBar.Visibility = Visibility.Collapsed;
 
             // Version is read only when stateV is true, which requires a non-null response.
-            CheckUpdateNotice.Text = stateV
+            CheckUpdateNotice.Text = checkUpdateDto == null
+                ? "(Update check failed)"
+                : stateV
                 ? $"(It can be updated to {checkUpdateDto.Version}, please go to the official website to download)"
                 : "(No update required)";
         }

@@ -70,13 +70,15 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
     {
         java.util.Properties properties = new java.util.Properties();
         ((java.util.Hashtable)properties).put((object)"bootstrap.servers", (object)this.bootstrapServer);
-        // SASL settings are added only for SASL_PLAINTEXT; any other protocol value, including
-        // SASL_SSL, connects with no security settings and leaves the credentials unused.
-        if (!com.tellavex.jkafka.StringUtil.isNullOrEmpty(this.securityProtocol) && java.lang.String.instancehelper_equals(this.securityProtocol, "SASL_PLAINTEXT"))
+        // Any set protocol is passed on; the SASL settings are added for SASL_PLAINTEXT and SASL_SSL.
+        if (!com.tellavex.jkafka.StringUtil.isNullOrEmpty(this.securityProtocol))
         {
             ((java.util.Hashtable)properties).put((object)"security.protocol", (object)this.securityProtocol);
-            ((java.util.Hashtable)properties).put((object)"sasl.mechanism", (object)this.saslMechanism);
-            ((java.util.Hashtable)properties).put((object)"sasl.jaas.config", (object)this.getSaslJaasConfig(plainLoginModuleReplace, scramLoginModuleReplace));
+            if (java.lang.String.instancehelper_equals(this.securityProtocol, "SASL_PLAINTEXT") || java.lang.String.instancehelper_equals(this.securityProtocol, "SASL_SSL"))
+            {
+                ((java.util.Hashtable)properties).put((object)"sasl.mechanism", (object)this.saslMechanism);
+                ((java.util.Hashtable)properties).put((object)"sasl.jaas.config", (object)this.getSaslJaasConfig(plainLoginModuleReplace, scramLoginModuleReplace));
+            }
         }
         // The security setters must be called before this point, because changing them afterwards
         // does not affect the client that has already been created.

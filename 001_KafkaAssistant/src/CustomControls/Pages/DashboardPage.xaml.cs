@@ -59,6 +59,7 @@ namespace KafkaAssistant.CustomControls.Pages
                 if (e.NewValue is BrokerMetadataModel brokerMetadataModel)
                 {
                     page._viewModel.Host = brokerMetadataModel.Host;
+                    page._viewModel.TypeIndex = brokerMetadataModel.TypeIndex;
                     page._viewModel.JmxPort = brokerMetadataModel.JmxPort;
                     page._viewModel.AuthenticateIndex = brokerMetadataModel.AuthenticateIndex;
                     page._viewModel.JmxUsername = brokerMetadataModel.JmxUsername;
@@ -188,7 +189,7 @@ namespace KafkaAssistant.CustomControls.Pages
                 // not logged again every 4 seconds.
                 Logger.Error(e);
                 _timer.Stop();
-                BrokerMetadataModel?.StartSimpling();
+                BrokerMetadataModel?.StopSimpling();
             }
         }
 

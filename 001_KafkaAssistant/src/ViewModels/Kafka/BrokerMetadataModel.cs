@@ -171,6 +171,7 @@ namespace KafkaAssistant.ViewModels.Kafka
         public const int Low = 8000;
 
         private readonly System.Timers.Timer _timer;
+        private readonly object _circleLock = new object();
         private MetricsServiceHttp _metricsServiceHttp;
         private MetricsServiceJmx _metricsServiceJmx;
 
@@ -252,6 +253,12 @@ namespace KafkaAssistant.ViewModels.Kafka
         /// </summary>
         private void Circle(object source, System.Timers.ElapsedEventArgs e)
         {
+            // A tick that fires while the previous one still runs is skipped, so only one sample
+            // at a time creates clients and shifts the arrays.
+            if (!System.Threading.Monitor.TryEnter(_circleLock))
+            {
+                return;
+            }
             try
             {
                 // With neither port set there is nothing to connect to, so sampling shuts itself
@@ -346,6 +353,10 @@ namespace KafkaAssistant.ViewModels.Kafka
                 StopSimpling();
                 Logger.Error(ex);
             }
+            finally
+            {
+                System.Threading.Monitor.Exit(_circleLock);
+            }
         }
 
         /// <summary>
@@ -430,15 +441,21 @@ namespace KafkaAssistant.ViewModels.Kafka
         public readonly double _lastNPoint;
 
         /// <summary>
-        /// Exceptions during disposal are swallowed so that teardown never throws.
+        /// Exceptions during disposal are swallowed so that teardown never throws. A running tick is
+        /// waited for, so it cannot create a client after the clients are disposed.
         /// </summary>
         public void Dispose()
         {
             try
             {
-                _timer.Stop();
-                _metricsServiceHttp?.Dispose();
-                _metricsServiceJmx?.Dispose();
+                lock (_circleLock)
+                {
+                    _timer.Stop();
+                    _timer.Elapsed -= Circle;
+                    _timer.Dispose();
+                    _metricsServiceHttp?.Dispose();
+                    _metricsServiceJmx?.Dispose();
+                }
             }
             catch (Exception)
             {

@@ -137,10 +137,10 @@ namespace KafkaAssistant.ViewModels.Kafka
             foreach (var brokerMetadata in metadata.Brokers)
             {
                 var host = $"{brokerMetadata.Host}:{brokerMetadata.Port}";
-                // Only the broker whose advertised host:port exactly equals the bootstrap string
-                // is described. If the bootstrap uses another name or an IP address, nothing
-                // matches and the result is empty.
-                if (host.Equals(_bootstrapServer))
+                // A broker is described when its advertised host:port equals the bootstrap string
+                // or when it answered the metadata request, so a bootstrap given as an IP address,
+                // another name or a list still finds one.
+                if (host.Equals(_bootstrapServer) || brokerMetadata.BrokerId == metadata.OriginatingBrokerId)
                 {
                     var configResource = new ConfigResource();
                     {
@@ -241,14 +241,14 @@ namespace KafkaAssistant.ViewModels.Kafka
                         new()
                         {
                             Name = key,
-                            Value = value
+                            Value = value,
+                            IncrementalOperation = AlterConfigOpType.Set
                         }
                     }
                 }
             };
-                // AlterConfigs replaces the resource's whole set of dynamic configs with this
-                // single entry. Other overrides on the topic may be reset to their defaults.
-                adminClient.AlterConfigsAsync(keyValueAlter).Wait();
+                // The incremental form sets only this key and keeps the topic's other overrides.
+                adminClient.IncrementalAlterConfigsAsync(keyValueAlter).Wait();
             }
         }
 
@@ -553,7 +553,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                             });
                         }
                     }
-                    catch (ConsumeException) { }
+                    catch (ConsumeException) { break; }
                 }
             }
             catch (OperationCanceledException)
@@ -619,7 +619,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                             });
                         }
                     }
-                    catch (ConsumeException) { }
+                    catch (ConsumeException) { break; }
                 }
             }
             catch (OperationCanceledException)
@@ -679,7 +679,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                             });
                         }
                     }
-                    catch (ConsumeException) { }
+                    catch (ConsumeException) { break; }
                 }
             }
             catch (OperationCanceledException)
@@ -788,11 +788,8 @@ namespace KafkaAssistant.ViewModels.Kafka
                 metadataConsumerConfig.SaslPassword = Password;
             }
             var metadataConsumerBuilder = new ConsumerBuilder<byte[], byte[]>(metadataConsumerConfig);
-            // This consumer is not in a using block and is never closed here. The lazy query below
-            // keeps using it after the method returns.
-            var metadataConsumer = metadataConsumerBuilder.Build();
-            // The result is a lazy LINQ query. Committed runs here, but the Select body, including
-            // QueryWatermarkOffsets, runs only when the caller enumerates the result.
+            using var metadataConsumer = metadataConsumerBuilder.Build();
+            // The query is run to a list here, while the consumer is still open.
             var result = metadataConsumer
                 .Committed(topicPartitions, TimeSpan.FromSeconds(10))
                 .GroupBy(t => t.Topic)
@@ -825,7 +822,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                             Offset = tpo.Offset.Value
                         };
                     }
-                });
+                }).ToList();
             return result;
         }
     }

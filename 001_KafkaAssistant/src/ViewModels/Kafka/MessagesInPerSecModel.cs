@@ -17,16 +17,12 @@ namespace KafkaAssistant.ViewModels.Kafka
             set => SetField(ref _rateUnit, value);
         }
         private string _rateUnit = string.Empty;
-        /// <summary>
-        /// Unlike the byte meters, the total here is an int, so very large cumulative counts will
-        /// not fit.
-        /// </summary>
-        public int Count
+        public long Count
         {
             get => _count;
             set => SetField(ref _count, value);
         }
-        private int _count;
+        private long _count;
         public double OneMinuteRate
         {
             get => _oneMinuteRate;

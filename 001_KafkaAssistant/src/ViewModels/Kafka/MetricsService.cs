@@ -486,7 +486,7 @@ namespace KafkaAssistant.ViewModels.Kafka
             {
                 EventType = dto.getEventType(),
                 RateUnit = dto.getRateUnit().toString(),
-                Count = dto.getCount() != null ? int.Parse(dto.getCount().toString()) : -1,
+                Count = dto.getCount() != null ? long.Parse(dto.getCount().toString()) : -1,
                 OneMinuteRate = dto.getOneMinuteRate() != null ? double.Parse(dto.getOneMinuteRate().toString()) : -1,
                 FiveMinuteRate = dto.getFiveMinuteRate() != null ? double.Parse(dto.getFiveMinuteRate().toString()) : -1,
                 FifteenMinuteRate = dto.getFifteenMinuteRate() != null ? double.Parse(dto.getFifteenMinuteRate().toString()) : -1,
