@@ -44,9 +44,9 @@ namespace KafkaAssistant.Tests
             Broker(19991, 12);
             using var broker = new BrokerMetadataModel { Host = "127.0.0.1", JmxPort = "19991", TypeIndex = 0, AuthenticateIndex = 0, SelectedIndex = 2 };
             var last = broker.Times.Last();
-            broker.StartSimpling();
+            broker.StartSampling();
             Assert.True(WaitFor(() => broker.PartitionCountDataPoints.Last() == 12));
-            broker.StopSimpling();
+            broker.StopSampling();
             Assert.Equal(7, broker.LeaderCountDataPoints.Last());
             Assert.Equal(0.75, broker.RequestHandlerAvgIdlePercentDataPoints.Last());
             Assert.Equal(3.5, broker.BytesInPerMinDataPoints.Last());
@@ -60,9 +60,9 @@ namespace KafkaAssistant.Tests
         public void SamplingStopsWithoutAUsablePort()
         {
             using var noPort = new BrokerMetadataModel { Host = "127.0.0.1", SelectedIndex = 2 };
-            noPort.StartSimpling();
+            noPort.StartSampling();
             using var badPort = new BrokerMetadataModel { Host = "127.0.0.1", JmxPort = "jmx", TypeIndex = 0, SelectedIndex = 2 };
-            badPort.StartSimpling();
+            badPort.StartSampling();
             Assert.True(WaitFor(() => noPort.SelectedIndex == 3 && badPort.SelectedIndex == 3));
             Assert.All(badPort.PartitionCountDataPoints, p => Assert.Equal(0, p));
         }

@@ -1081,8 +1081,7 @@ namespace KafkaAssistant.Services
                         new TopicPartitionOffset( new TopicPartition(topic, partitionId), offsetNum),
                     });
                 consumerGroupTopicPartitionOffsetsList.Add(consumerGroupTopicPartitionOffsets);
-                var valueTupleIEnumerableListConsumerGroupTopicPartitionOffsetsListTasks = _adminClient.AlterConsumerGroupOffsetsAsync(consumerGroupTopicPartitionOffsetsList);
-                var valueTupleIEnumerableListConsumerGroupTopicPartitionOffsetsListResults = valueTupleIEnumerableListConsumerGroupTopicPartitionOffsetsListTasks.Result;
+                _adminClient.AlterConsumerGroupOffsetsAsync(consumerGroupTopicPartitionOffsetsList).Wait();
             }
             else if (offset is string)
             {
@@ -1122,8 +1121,7 @@ namespace KafkaAssistant.Services
 
                     if (consumerGroupTopicPartitionOffsetsList != null)
                     {
-                        var valueTupleIEnumerableListConsumerGroupTopicPartitionOffsetsListTasks = _adminClient.AlterConsumerGroupOffsetsAsync(consumerGroupTopicPartitionOffsetsList);
-                        var valueTupleIEnumerableListConsumerGroupTopicPartitionOffsetsListResults = valueTupleIEnumerableListConsumerGroupTopicPartitionOffsetsListTasks.Result;            
+                        _adminClient.AlterConsumerGroupOffsetsAsync(consumerGroupTopicPartitionOffsetsList).Wait();
                     }
                 }
                 else

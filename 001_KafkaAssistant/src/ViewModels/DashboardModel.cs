@@ -157,9 +157,9 @@ namespace KafkaAssistant.ViewModels
 
             // ----------------------------
 
-            MessagesPreMinDataPoints = new ChartValues<DataPoint<double>>();
-            MessagesPreFiveMinDataPoints = new ChartValues<DataPoint<double>>();
-            MessagesPreFifteenMinDataPoints = new ChartValues<DataPoint<double>>();
+            MessagesPerMinDataPoints = new ChartValues<DataPoint<double>>();
+            MessagesPerFiveMinDataPoints = new ChartValues<DataPoint<double>>();
+            MessagesPerFifteenMinDataPoints = new ChartValues<DataPoint<double>>();
 
             MessagesPerMin = new SeriesCollection(Mappers.Xy<DataPoint<double>>().X(dp => dp.TimeStamp.Ticks).Y(dp => dp.Value))
             {
@@ -170,7 +170,7 @@ namespace KafkaAssistant.ViewModels
                     PointGeometry = DefaultGeometries.Circle,
                     PointGeometrySize = 7,
                     LineSmoothness = 0.3,
-                    Values = MessagesPreMinDataPoints,
+                    Values = MessagesPerMinDataPoints,
                 },
 
                 new LineSeries
@@ -180,7 +180,7 @@ namespace KafkaAssistant.ViewModels
                     PointGeometry = DefaultGeometries.Circle,
                     PointGeometrySize = 7,
                     LineSmoothness = 0.3,
-                    Values = MessagesPreFiveMinDataPoints,
+                    Values = MessagesPerFiveMinDataPoints,
                 },
 
                 new LineSeries
@@ -190,7 +190,7 @@ namespace KafkaAssistant.ViewModels
                     PointGeometry = DefaultGeometries.Circle,
                     PointGeometrySize = 7,
                     LineSmoothness = 0.3,
-                    Values = MessagesPreFifteenMinDataPoints,
+                    Values = MessagesPerFifteenMinDataPoints,
                 },
             };
 
@@ -324,9 +324,9 @@ namespace KafkaAssistant.ViewModels
             BytesInPerMinDataPoints.Clear();
             BytesOutPerMinDataPoints.Clear();
 
-            MessagesPreMinDataPoints.Clear();
-            MessagesPreFiveMinDataPoints.Clear();
-            MessagesPreFifteenMinDataPoints.Clear();
+            MessagesPerMinDataPoints.Clear();
+            MessagesPerFiveMinDataPoints.Clear();
+            MessagesPerFifteenMinDataPoints.Clear();
 
             RequestHandlerAvgIdlePercentDataPoints.Clear();
 
@@ -414,23 +414,23 @@ namespace KafkaAssistant.ViewModels
 
                 MessageIn = Common.CountString(brokerModel.MessagesInPerSecModel.Count);
 
-                MessagesPreMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.OneMinuteRate, TimeStamp = now });
-                MessagesPreFiveMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.FiveMinuteRate, TimeStamp = now });
-                MessagesPreFifteenMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.FifteenMinuteRate, TimeStamp = now });
+                MessagesPerMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.OneMinuteRate, TimeStamp = now });
+                MessagesPerFiveMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.FiveMinuteRate, TimeStamp = now });
+                MessagesPerFifteenMinDataPoints.Add(new DataPoint<double> { Value = brokerModel.MessagesInPerSecModel.FifteenMinuteRate, TimeStamp = now });
 
-                while (MessagesPreMinDataPoints.Count > DotCount)
+                while (MessagesPerMinDataPoints.Count > DotCount)
                 {
-                    MessagesPreMinDataPoints.RemoveAt(0);
+                    MessagesPerMinDataPoints.RemoveAt(0);
                 }
 
-                while (MessagesPreFiveMinDataPoints.Count > DotCount)
+                while (MessagesPerFiveMinDataPoints.Count > DotCount)
                 {
-                    MessagesPreFiveMinDataPoints.RemoveAt(0);
+                    MessagesPerFiveMinDataPoints.RemoveAt(0);
                 }
 
-                while (MessagesPreFifteenMinDataPoints.Count > DotCount)
+                while (MessagesPerFifteenMinDataPoints.Count > DotCount)
                 {
-                    MessagesPreFifteenMinDataPoints.RemoveAt(0);
+                    MessagesPerFifteenMinDataPoints.RemoveAt(0);
                 }
 
                 // This uses four decimals, e.g. 0.123456 becomes "0.1235". The chart receives the
@@ -579,9 +579,9 @@ namespace KafkaAssistant.ViewModels
         public ChartValues<DataPoint<double>> BytesOutPerMinDataPoints { get; set; }
 
         public SeriesCollection MessagesPerMin { get; set; }
-        public ChartValues<DataPoint<double>> MessagesPreMinDataPoints { get; set; }
-        public ChartValues<DataPoint<double>> MessagesPreFiveMinDataPoints { get; set; }
-        public ChartValues<DataPoint<double>> MessagesPreFifteenMinDataPoints { get; set; }
+        public ChartValues<DataPoint<double>> MessagesPerMinDataPoints { get; set; }
+        public ChartValues<DataPoint<double>> MessagesPerFiveMinDataPoints { get; set; }
+        public ChartValues<DataPoint<double>> MessagesPerFifteenMinDataPoints { get; set; }
 
         public SeriesCollection RequestHandlerAvgIdlePercent { get; set; }
         public ChartValues<DataPoint<double>> RequestHandlerAvgIdlePercentDataPoints { get; set; }

@@ -88,7 +88,7 @@ namespace KafkaAssistant.CustomControls.Pages
 
         /// <summary>
         /// Fits each chart's axes to the current samples. The X axis shows the newest
-        /// _lastNPoint-wide window ending at the latest timestamp. The Y axis runs from the lowest
+        /// TimeWindow-wide window ending at the latest timestamp. The Y axis runs from the lowest
         /// value to 1.2 times the highest. For example, values 10..50 give a Y range of 10..60.
         /// When all values are equal, the top becomes min + 1 before scaling, so 5..5 becomes
         /// 5..7.2 and the axis never has zero height. Empty sample arrays make Min/Max throw, and
@@ -106,7 +106,7 @@ namespace KafkaAssistant.CustomControls.Pages
                 // The newest time is the right edge of the X window. The same edge is shared by
                 // all five charts.
                 var lastTimestamp = BrokerMetadataModel.Times.Max();
-                PartitionLeaderOfflinePartitionWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel._lastNPoint, lastTimestamp);
+                PartitionLeaderOfflinePartitionWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel.TimeWindow, lastTimestamp);
                 //更新Y轴最大最小值
                 var min = BrokerMetadataModel.PartitionCountDataPoints.Min();
                 var min2 = BrokerMetadataModel.LeaderCountDataPoints.Min();
@@ -129,7 +129,7 @@ namespace KafkaAssistant.CustomControls.Pages
                 PartitionLeaderOfflinePartitionWpfPlot.Plot.SetAxisLimitsY(minR, maxR * 1.2);
                 PartitionLeaderOfflinePartitionWpfPlot.Refresh();
 
-                PlotByteInWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel._lastNPoint, lastTimestamp);
+                PlotByteInWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel.TimeWindow, lastTimestamp);
                 min = BrokerMetadataModel.BytesInPerMinDataPoints.Min();
                 max = BrokerMetadataModel.BytesInPerMinDataPoints.Max();
                 minR = min;
@@ -141,7 +141,7 @@ namespace KafkaAssistant.CustomControls.Pages
                 PlotByteInWpfPlot.Plot.SetAxisLimitsY(minR, maxR * 1.2);
                 PlotByteInWpfPlot.Refresh();
                 
-                PlotByteOutWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel._lastNPoint, lastTimestamp);
+                PlotByteOutWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel.TimeWindow, lastTimestamp);
                 min = BrokerMetadataModel.BytesOutPerMinDataPoints.Min();
                 max = BrokerMetadataModel.BytesOutPerMinDataPoints.Max();
                 minR = min;
@@ -153,13 +153,13 @@ namespace KafkaAssistant.CustomControls.Pages
                 PlotByteOutWpfPlot.Plot.SetAxisLimitsY(minR, maxR * 1.2);
                 PlotByteOutWpfPlot.Refresh();
                 
-                MessagesPerMinWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel._lastNPoint, lastTimestamp);
-                min = BrokerMetadataModel.MessagesPreMinDataPoints.Min();
-                min2 = BrokerMetadataModel.MessagesPreFiveMinDataPoints.Min();
-                min3 = BrokerMetadataModel.MessagesPreFifteenMinDataPoints.Min();
-                max = BrokerMetadataModel.MessagesPreMinDataPoints.Max();
-                max2 = BrokerMetadataModel.MessagesPreFiveMinDataPoints.Max();
-                max3 = BrokerMetadataModel.MessagesPreFifteenMinDataPoints.Max();
+                MessagesPerMinWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel.TimeWindow, lastTimestamp);
+                min = BrokerMetadataModel.MessagesPerMinDataPoints.Min();
+                min2 = BrokerMetadataModel.MessagesPerFiveMinDataPoints.Min();
+                min3 = BrokerMetadataModel.MessagesPerFifteenMinDataPoints.Min();
+                max = BrokerMetadataModel.MessagesPerMinDataPoints.Max();
+                max2 = BrokerMetadataModel.MessagesPerFiveMinDataPoints.Max();
+                max3 = BrokerMetadataModel.MessagesPerFifteenMinDataPoints.Max();
                 minR = Math.Min(Math.Min(min, min2), min3);
                 maxR = Math.Max(Math.Max(max, max2), max3);
                 minR = Math.Round(minR, 4);
@@ -171,7 +171,7 @@ namespace KafkaAssistant.CustomControls.Pages
                 MessagesPerMinWpfPlot.Plot.SetAxisLimitsY(minR, maxR * 1.2);
                 MessagesPerMinWpfPlot.Refresh();
 
-                RequestHandlerIdleWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel._lastNPoint, lastTimestamp);
+                RequestHandlerIdleWpfPlot.Plot.SetAxisLimitsX(lastTimestamp - BrokerMetadataModel.TimeWindow, lastTimestamp);
                 minR = BrokerMetadataModel.RequestHandlerAvgIdlePercentDataPoints.Min();
                 maxR = BrokerMetadataModel.RequestHandlerAvgIdlePercentDataPoints.Max();
                 minR = Math.Round(minR, 4);
@@ -189,7 +189,7 @@ namespace KafkaAssistant.CustomControls.Pages
                 // not logged again every 4 seconds.
                 Logger.Error(e);
                 _timer.Stop();
-                BrokerMetadataModel?.StopSimpling();
+                BrokerMetadataModel?.StopSampling();
             }
         }
 
@@ -208,7 +208,7 @@ namespace KafkaAssistant.CustomControls.Pages
         /// <summary>
         /// Clear comes first, so reassigning a broker replaces the series instead of stacking
         /// duplicates. The scatters are built over the broker's arrays. The "true" in
-        /// TickLabelFormat reads X values as date-times, so _lastNPoint is in those same units.
+        /// TickLabelFormat reads X values as date-times, so TimeWindow is in those same units.
         /// </summary>
         private void PlotPartitionLeaderOfflinePartition()
         {
@@ -269,9 +269,9 @@ namespace KafkaAssistant.CustomControls.Pages
         {
             MessagesPerMinWpfPlot.Plot.Clear();
             var xs = BrokerMetadataModel.Times;
-            var ys = BrokerMetadataModel.MessagesPreMinDataPoints;
-            var ys2 = BrokerMetadataModel.MessagesPreFiveMinDataPoints;
-            var ys3 = BrokerMetadataModel.MessagesPreFifteenMinDataPoints;
+            var ys = BrokerMetadataModel.MessagesPerMinDataPoints;
+            var ys2 = BrokerMetadataModel.MessagesPerFiveMinDataPoints;
+            var ys3 = BrokerMetadataModel.MessagesPerFifteenMinDataPoints;
             MessagesPerMinWpfPlot.Plot.Style(ScottPlot.Style.Light1);
             MessagesPerMinWpfPlot.Plot.XAxis2.Line(false);
             MessagesPerMinWpfPlot.Plot.YAxis2.Line(false);
@@ -328,7 +328,7 @@ namespace KafkaAssistant.CustomControls.Pages
                 {
                     _timer.Stop();
                 }
-                BrokerMetadataModel.StartSimpling();
+                BrokerMetadataModel.StartSampling();
             }
         }
         
@@ -336,7 +336,7 @@ namespace KafkaAssistant.CustomControls.Pages
         {
             if (BrokerMetadataModel != null)
             {
-                BrokerMetadataModel.StopSimpling();
+                BrokerMetadataModel.StopSampling();
             }
         }
 

@@ -36,7 +36,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                 AddBrokerMetricsVisible = false;
             }
 
-            // The timer starts disabled. Sampling begins only through StartSimpling, which picks
+            // The timer starts disabled. Sampling begins only through StartSampling, which picks
             // the interval from SelectedIndex.
             _timer = new System.Timers.Timer()
             {
@@ -47,12 +47,9 @@ namespace KafkaAssistant.ViewModels.Kafka
             // the UI thread.
             _timer.Elapsed += Circle;
             DateTime now = DateTime.Now;
-            var first = now.AddMilliseconds(-200000);
-            double d1 = first.ToOADate();
-            double d2 = now.ToOADate();
             // This is the width of 200000 ms expressed in OLE Automation days, about 0.0023148
             // (200000 / 86400000).
-            _lastNPoint = d2 - d1;
+            TimeWindow = now.ToOADate() - now.AddMilliseconds(-200000).ToOADate();
             // This pre-fills the time axis backwards from now at Middle (4000 ms) spacing, so the
             // newest slot is now and the oldest is 1799 × 4 s = 7196 s earlier. Charts therefore
             // have an evenly spaced axis before any sample arrives.
@@ -179,7 +176,7 @@ namespace KafkaAssistant.ViewModels.Kafka
         /// Index 0 samples every 8 s, 1 every 4 s and 2 every 2 s. Any other value, including the
         /// default 3, stops the timer.
         /// </summary>
-        public void StartSimpling()
+        public void StartSampling()
         {
             switch (SelectedIndex)
             {
@@ -203,9 +200,9 @@ namespace KafkaAssistant.ViewModels.Kafka
 
         /// <summary>
         /// Resetting SelectedIndex to 3 keeps the selector showing "not sampling" and makes a later
-        /// StartSimpling stop the timer unless the index is changed first.
+        /// StartSampling stop the timer unless the index is changed first.
         /// </summary>
-        public void StopSimpling()
+        public void StopSampling()
         {
             SelectedIndex = 3;
             _timer.Stop();
@@ -265,7 +262,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                 // off.
                 if (string.IsNullOrEmpty(JmxPort) && string.IsNullOrEmpty(JolokiaPort))
                 {
-                    StopSimpling();
+                    StopSampling();
                     return;
                 }
 
@@ -336,21 +333,21 @@ namespace KafkaAssistant.ViewModels.Kafka
                 Array.Copy(BytesOutPerMinDataPoints, 1, BytesOutPerMinDataPoints, 0, BytesOutPerMinDataPoints.Length - 1);
                 BytesOutPerMinDataPoints[BytesOutPerMinDataPoints.Length - 1] = brokerModel.BytesOutPerSecModel.OneMinuteRate;
 
-                Array.Copy(MessagesPreMinDataPoints, 1, MessagesPreMinDataPoints, 0, MessagesPreMinDataPoints.Length - 1);
-                MessagesPreMinDataPoints[MessagesPreMinDataPoints.Length - 1] = brokerModel.MessagesInPerSecModel.OneMinuteRate;
+                Array.Copy(MessagesPerMinDataPoints, 1, MessagesPerMinDataPoints, 0, MessagesPerMinDataPoints.Length - 1);
+                MessagesPerMinDataPoints[MessagesPerMinDataPoints.Length - 1] = brokerModel.MessagesInPerSecModel.OneMinuteRate;
 
-                Array.Copy(MessagesPreFiveMinDataPoints, 1, MessagesPreFiveMinDataPoints, 0, MessagesPreFiveMinDataPoints.Length - 1);
-                MessagesPreFiveMinDataPoints[MessagesPreFiveMinDataPoints.Length - 1] = brokerModel.MessagesInPerSecModel.FiveMinuteRate;
+                Array.Copy(MessagesPerFiveMinDataPoints, 1, MessagesPerFiveMinDataPoints, 0, MessagesPerFiveMinDataPoints.Length - 1);
+                MessagesPerFiveMinDataPoints[MessagesPerFiveMinDataPoints.Length - 1] = brokerModel.MessagesInPerSecModel.FiveMinuteRate;
 
-                Array.Copy(MessagesPreFifteenMinDataPoints, 1, MessagesPreFifteenMinDataPoints, 0, MessagesPreFifteenMinDataPoints.Length - 1);
-                MessagesPreFifteenMinDataPoints[MessagesPreFifteenMinDataPoints.Length - 1] = brokerModel.MessagesInPerSecModel.FifteenMinuteRate;
+                Array.Copy(MessagesPerFifteenMinDataPoints, 1, MessagesPerFifteenMinDataPoints, 0, MessagesPerFifteenMinDataPoints.Length - 1);
+                MessagesPerFifteenMinDataPoints[MessagesPerFifteenMinDataPoints.Length - 1] = brokerModel.MessagesInPerSecModel.FifteenMinuteRate;
 
                 Array.Copy(RequestHandlerAvgIdlePercentDataPoints, 1, RequestHandlerAvgIdlePercentDataPoints, 0, RequestHandlerAvgIdlePercentDataPoints.Length - 1);
                 RequestHandlerAvgIdlePercentDataPoints[RequestHandlerAvgIdlePercentDataPoints.Length - 1] = brokerModel.RequestHandlerAvgIdlePercent;
             }
             catch (Exception ex)
             {
-                StopSimpling();
+                StopSampling();
                 Logger.Error(ex);
             }
             finally
@@ -403,17 +400,17 @@ namespace KafkaAssistant.ViewModels.Kafka
         /// <summary>
         /// 每分钟消息数
         /// </summary>
-        public readonly double[] MessagesPreMinDataPoints = new double[DotCount];
+        public readonly double[] MessagesPerMinDataPoints = new double[DotCount];
 
         /// <summary>
         /// 每5分钟消息数
         /// </summary>
-        public readonly double[] MessagesPreFiveMinDataPoints = new double[DotCount];
+        public readonly double[] MessagesPerFiveMinDataPoints = new double[DotCount];
 
         /// <summary>
         /// 每15分钟消息数
         /// </summary>
-        public readonly double[] MessagesPreFifteenMinDataPoints = new double[DotCount];
+        public readonly double[] MessagesPerFifteenMinDataPoints = new double[DotCount];
 
 
         /// <summary>
@@ -438,7 +435,7 @@ namespace KafkaAssistant.ViewModels.Kafka
         /// This is a constant span in OA days computed once in the constructor. It is not updated
         /// by sampling.
         /// </summary>
-        public readonly double _lastNPoint;
+        public readonly double TimeWindow;
 
         /// <summary>
         /// Exceptions during disposal are swallowed so that teardown never throws. A running tick is

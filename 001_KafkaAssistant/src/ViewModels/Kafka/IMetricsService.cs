@@ -8,7 +8,7 @@ namespace KafkaAssistant.ViewModels.Kafka
     /// </summary>
     public interface IMetricsService : IDisposable
     {
-        BrokerModel GetBrokerMode(bool getOs = true);
+        BrokerModel GetBrokerModel(bool getOs = true);
 
         BrokerModel Dashboard(bool getOs = false);
     }

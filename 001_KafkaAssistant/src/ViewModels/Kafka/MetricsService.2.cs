@@ -17,7 +17,7 @@ namespace KafkaAssistant.ViewModels.Kafka
         /// result, so the requests run concurrently. Results are then awaited one by one in a fixed
         /// order.
         /// </summary>
-        public static BrokerModel GetBrokerMode(String bootstrapService, String jolokiaPort)
+        public static BrokerModel GetBrokerModel(String bootstrapService, String jolokiaPort)
         {
             BrokerModel brokerModel = new BrokerModel();
             // Blocks until the version response arrives. Only an empty or null body stops the
@@ -46,26 +46,20 @@ namespace KafkaAssistant.ViewModels.Kafka
                 return brokerModel;
             }
 
-            // This variable reads the java.lang OperatingSystem MBean, which fills
-            // OperatingSystemModel, not a partition count.
-            var PartitionCountTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/java.lang:type=OperatingSystem", bootstrapService, jolokiaPort));
+            var OperatingSystemTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/java.lang:type=OperatingSystem", bootstrapService, jolokiaPort));
             // A path ending in "/Value" reads a single attribute, so the response's "value" is a
             // bare number. Paths without an attribute return an object holding all of the MBean's
             // attributes.
             var UnderReplicatedPartitionsTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.server:type=ReplicaManager,name=UnderReplicatedPartitions/Value", bootstrapService, jolokiaPort));
-            // This variable reads ActiveControllerCount from KafkaController and stores it in
-            // ActiveControllerCount, not in LeaderCount.
-            var LeaderCountTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.controller:type=KafkaController,name=ActiveControllerCount/Value", bootstrapService, jolokiaPort));
+            var ActiveControllerCountTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.controller:type=KafkaController,name=ActiveControllerCount/Value", bootstrapService, jolokiaPort));
 
             // Reads only the MeanRate attribute, so "value" is a single decimal number.
             var RequestHandlerAvgIdlePercentTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.server:type=KafkaRequestHandlerPool,name=RequestHandlerAvgIdlePercent/MeanRate", bootstrapService, jolokiaPort));
             
-            // Despite the variable names, Task3 and Task4 read ReplicaManager PartitionCount and
-            // LeaderCount. Only Task5 reads OfflinePartitionsCount.
-            var OfflinePartitionsCountTask3 = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.server:type=ReplicaManager,name=PartitionCount/Value", bootstrapService, jolokiaPort));
-            var OfflinePartitionsCountTask4 = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.server:type=ReplicaManager,name=LeaderCount/Value", bootstrapService, jolokiaPort));
+            var PartitionCountTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.server:type=ReplicaManager,name=PartitionCount/Value", bootstrapService, jolokiaPort));
+            var LeaderCountTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.server:type=ReplicaManager,name=LeaderCount/Value", bootstrapService, jolokiaPort));
 
-            var OfflinePartitionsCountTask5 = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.controller:type=KafkaController,name=OfflinePartitionsCount/Value", bootstrapService, jolokiaPort));
+            var OfflinePartitionsCountTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.controller:type=KafkaController,name=OfflinePartitionsCount/Value", bootstrapService, jolokiaPort));
             // The three BrokerTopicMetrics reads name no attribute. Their "value" is an object,
             // which is deserialized whole into the matching per-second model.
             var BytesInPerSecTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.server:type=BrokerTopicMetrics,name=BytesInPerSec", bootstrapService, jolokiaPort));
@@ -73,7 +67,7 @@ namespace KafkaAssistant.ViewModels.Kafka
             var MessagesInPerSecTask = Common.GetAsync(String.Format("http://{0}:{1}/jolokia/read/kafka.server:type=BrokerTopicMetrics,name=MessagesInPerSec", bootstrapService, jolokiaPort));
             // The first .Result that blocks here may find later tasks already finished. Awaiting
             // them in this order does not change what each field receives.
-            String result1 = PartitionCountTask.Result;
+            String result1 = OperatingSystemTask.Result;
             if (!string.IsNullOrEmpty(result1))
             {
                 Dictionary<string, object> jsonObject = JsonSerializer.Deserialize<Dictionary<string, object>>(result1, MainWindow.JsonSerializerOptions);
@@ -98,7 +92,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                     brokerModel.UnderReplicatedPartitions = UnderReplicatedPartitions;
                 }
             }
-            String result3 = LeaderCountTask.Result;
+            String result3 = ActiveControllerCountTask.Result;
             if (!string.IsNullOrEmpty(result3))
             {
                 Dictionary<string, object> jsonObject = JsonSerializer.Deserialize<Dictionary<string, object>>(result3, MainWindow.JsonSerializerOptions);
@@ -124,7 +118,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                     brokerModel.RequestHandlerAvgIdlePercent = RequestHandlerAvgIdlePercent;
                 }
             }
-            String result6 = OfflinePartitionsCountTask3.Result;
+            String result6 = PartitionCountTask.Result;
             if (!string.IsNullOrEmpty(result6))
             {
                 Dictionary<string, object> jsonObject = JsonSerializer.Deserialize<Dictionary<string, object>>(result6, MainWindow.JsonSerializerOptions);
@@ -135,7 +129,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                     brokerModel.PartitionCount = PartitionCount;
                 }
             }
-            String result7 = OfflinePartitionsCountTask4.Result;
+            String result7 = LeaderCountTask.Result;
             if (!string.IsNullOrEmpty(result7))
             {
                 Dictionary<string, object> jsonObject = JsonSerializer.Deserialize<Dictionary<string, object>>(result7, MainWindow.JsonSerializerOptions);
@@ -147,7 +141,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                 }
             }
 
-            String result8 = OfflinePartitionsCountTask5.Result;
+            String result8 = OfflinePartitionsCountTask.Result;
             if (!string.IsNullOrEmpty(result8))
             {
                 Dictionary<string, object> jsonObject = JsonSerializer.Deserialize<Dictionary<string, object>>(result8, MainWindow.JsonSerializerOptions);
@@ -274,7 +268,7 @@ namespace KafkaAssistant.ViewModels.Kafka
                 }
             }
 
-            // The parse blocks below follow the same rule as in GetBrokerMode: an empty body or
+            // The parse blocks below follow the same rule as in GetBrokerModel: an empty body or
             // missing "value" leaves that field at its default.
             if (!string.IsNullOrEmpty(PartitionCountModel))
             {
@@ -348,7 +342,7 @@ namespace KafkaAssistant.ViewModels.Kafka
 
                 if (jsonObject != null && jsonObject.ContainsKey("value"))
                 {
-                    // Invariant culture for the same decimal-separator reason as in GetBrokerMode.
+                    // Invariant culture for the same decimal-separator reason as in GetBrokerModel.
                     double RequestHandlerAvgIdlePercent = double.Parse(jsonObject["value"].ToString(), CultureInfo.InvariantCulture);
                     brokerModel.RequestHandlerAvgIdlePercent = RequestHandlerAvgIdlePercent;
                 }

@@ -25,7 +25,7 @@ namespace KafkaAssistant.ViewModels.Kafka
         /// response is null or lacks a "value" key. The getOs argument is not read here, and the
         /// operating-system block is always requested.
         /// </summary>
-        public BrokerModel GetBrokerMode(bool getOs = true)
+        public BrokerModel GetBrokerModel(bool getOs = true)
         {
             var brokerModel = new BrokerModel();
 
@@ -190,7 +190,7 @@ namespace KafkaAssistant.ViewModels.Kafka
         }
 
         /// <summary>
-        /// This is a lighter variant of GetBrokerMode. It skips the under-replicated and
+        /// This is a lighter variant of GetBrokerModel. It skips the under-replicated and
         /// active-controller counts, and it reads operating-system data only when getOs is true.
         /// </summary>
         public BrokerModel Dashboard(bool getOs = false)
@@ -339,7 +339,7 @@ namespace KafkaAssistant.ViewModels.Kafka
         /// logged, and a partly filled model is returned. getOs is ignored here, and
         /// operating-system data is always read.
         /// </summary>
-        public BrokerModel GetBrokerMode(bool getOs = true)
+        public BrokerModel GetBrokerModel(bool getOs = true)
         {
             var brokerModel = new BrokerModel();
             try
@@ -390,7 +390,7 @@ namespace KafkaAssistant.ViewModels.Kafka
         /// </summary>
         public BrokerModel Dashboard(bool getOs = false)
         {
-            return GetBrokerMode(getOs);
+            return GetBrokerModel(getOs);
         }
 
         /// <summary>
