@@ -33,7 +33,7 @@ namespace KafkaConnectApi
             {
                 var clientPfx = config.ClientPfxPath;
                 // Null rather than an empty string is passed when no password was given.
-                var clientPwd = (string?)null;
+                string? clientPwd = null;
                 if (!string.IsNullOrWhiteSpace(config.ClientPfxPassword))
                 {
                     clientPwd = config.ClientPfxPassword;
