@@ -184,35 +184,35 @@ namespace com.tellavex.jkafka.dto
 			return name;
 		}
 
-		[LineNumberTable((ushort)124)]
+		[LineNumberTable(124)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string toString()
 		{
 			// String fields arch, version and name are quoted, numbers are not; boxed nulls print
 			// as "null".
-			return new StringBuilder().append("OperatingSystemDto{openFileDescriptorCount=").append((object)openFileDescriptorCount).append(", maxFileDescriptorCount=")
-				.append((object)maxFileDescriptorCount)
+			return new StringBuilder().append("OperatingSystemDto{openFileDescriptorCount=").append(openFileDescriptorCount).append(", maxFileDescriptorCount=")
+				.append(maxFileDescriptorCount)
 				.append(", committedVirtualMemorySize=")
-				.append((object)committedVirtualMemorySize)
+				.append(committedVirtualMemorySize)
 				.append(", totalSwapSpaceSize=")
-				.append((object)totalSwapSpaceSize)
+				.append(totalSwapSpaceSize)
 				.append(", freeSwapSpaceSize=")
-				.append((object)freeSwapSpaceSize)
+				.append(freeSwapSpaceSize)
 				.append(", processCpuTime=")
-				.append((object)processCpuTime)
+				.append(processCpuTime)
 				.append(", freePhysicalMemorySize=")
-				.append((object)freePhysicalMemorySize)
+				.append(freePhysicalMemorySize)
 				.append(", totalPhysicalMemorySize=")
-				.append((object)totalPhysicalMemorySize)
+				.append(totalPhysicalMemorySize)
 				.append(", systemCpuLoad=")
-				.append((object)systemCpuLoad)
+				.append(systemCpuLoad)
 				.append(", processCpuLoad=")
-				.append((object)processCpuLoad)
+				.append(processCpuLoad)
 				.append(", arch='")
 				.append(arch)
 				.append('\'')
 				.append(", systemLoadAverage=")
-				.append((object)systemLoadAverage)
+				.append(systemLoadAverage)
 				.append(", version='")
 				.append(version)
 				.append('\'')

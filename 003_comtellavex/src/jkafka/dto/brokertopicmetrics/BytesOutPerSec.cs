@@ -88,23 +88,23 @@ namespace com.tellavex.jkafka.dto.brokertopicmetrics
 			return meanRate;
 		}
 
-		[LineNumberTable((ushort)68)]
+		[LineNumberTable(68)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string toString()
 		{
 			// Only the event type is wrapped in quotes; null values print as "null".
-			return new StringBuilder().append("BytesOutPerSec{count=").append((object)count).append(", fifteenMinuteRate=").append((object)fifteenMinuteRate)
+			return new StringBuilder().append("BytesOutPerSec{count=").append(count).append(", fifteenMinuteRate=").append(fifteenMinuteRate)
 				.append(", fiveMinuteRate=")
-				.append((object)fiveMinuteRate)
+				.append(fiveMinuteRate)
 				.append(", rateUnit=")
-				.append((object)rateUnit)
+				.append(rateUnit)
 				.append(", oneMinuteRate=")
-				.append((object)oneMinuteRate)
+				.append(oneMinuteRate)
 				.append(", eventType='")
 				.append(eventType)
 				.append('\'')
 				.append(", meanRate=")
-				.append((object)meanRate)
+				.append(meanRate)
 				.append('}')
 				.toString();
 		}

@@ -89,23 +89,23 @@ namespace com.tellavex.jkafka.dto.brokertopicmetrics
 			return meanRate;
 		}
 
-		[LineNumberTable((ushort)68)]
+		[LineNumberTable(68)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string toString()
 		{
 			// Event type is quoted, the other fields are not; nulls show as "null".
-			return new StringBuilder().append("MessagesInPerSec{count=").append((object)count).append(", fifteenMinuteRate=").append((object)fifteenMinuteRate)
+			return new StringBuilder().append("MessagesInPerSec{count=").append(count).append(", fifteenMinuteRate=").append(fifteenMinuteRate)
 				.append(", fiveMinuteRate=")
-				.append((object)fiveMinuteRate)
+				.append(fiveMinuteRate)
 				.append(", rateUnit=")
-				.append((object)rateUnit)
+				.append(rateUnit)
 				.append(", oneMinuteRate=")
-				.append((object)oneMinuteRate)
+				.append(oneMinuteRate)
 				.append(", eventType='")
 				.append(eventType)
 				.append('\'')
 				.append(", meanRate=")
-				.append((object)meanRate)
+				.append(meanRate)
 				.append('}')
 				.toString();
 		}

@@ -36,13 +36,13 @@ namespace com.tellavex.jkafka.dto.kafkacontroller
 			return value;
 		}
 
-		[LineNumberTable((ushort)27)]
+		[LineNumberTable(27)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string toString()
 		{
 			// The label in the text form differs from the class name, so searches on the class
 			// name will not find it in logs.
-			return new StringBuilder().append("KafkaActiveControllerCountDto{value=").append((object)value).append('}').toString();
+			return new StringBuilder().append("KafkaActiveControllerCountDto{value=").append(value).append('}').toString();
 		}
 	}
 }

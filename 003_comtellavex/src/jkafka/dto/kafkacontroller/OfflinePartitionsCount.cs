@@ -27,10 +27,7 @@ namespace com.tellavex.jkafka.dto.kafkacontroller
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public OfflinePartitionsCount(javax.management.MBeanServerConnection conn)
 		{
-			// The literal is never null, so this always creates a new ObjectName; the null branch
-			// cannot run.
-			ObjectName objectName = "kafka.controller:type=KafkaController,name=OfflinePartitionsCount" == null ? null : new ObjectName("kafka.controller:type=KafkaController,name=OfflinePartitionsCount");
-			ObjectName name = objectName;
+			ObjectName name = new ObjectName("kafka.controller:type=KafkaController,name=OfflinePartitionsCount");
 			// A missing or non-Integer value throws while constructing, so a partial object never
 			// exists.
 			value = (Integer)JmxUtil.GetAttribute(conn, name, "Value");
@@ -41,11 +38,11 @@ namespace com.tellavex.jkafka.dto.kafkacontroller
 			return value;
 		}
 
-		[LineNumberTable((ushort)25)]
+		[LineNumberTable(25)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string toString()
 		{
-			return new StringBuilder().append("OfflinePartitionsCount{value=").append((object)value).append('}').toString();
+			return new StringBuilder().append("OfflinePartitionsCount{value=").append(value).append('}').toString();
 		}
 	}
 }

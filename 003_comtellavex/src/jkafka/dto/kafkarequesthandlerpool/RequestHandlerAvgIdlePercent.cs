@@ -37,12 +37,12 @@ namespace com.tellavex.jkafka.dto.kafkarequesthandlerpool
 			return meanRate;
 		}
 
-		[LineNumberTable((ushort)27)]
+		[LineNumberTable(27)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string toString()
 		{
 			// Prints "null" if the server returned no value.
-			return new StringBuilder().append("RequestHandlerAvgIdlePercent{meanRate=").append((object)meanRate).append('}')
+			return new StringBuilder().append("RequestHandlerAvgIdlePercent{meanRate=").append(meanRate).append('}')
 				.toString();
 		}
 	}

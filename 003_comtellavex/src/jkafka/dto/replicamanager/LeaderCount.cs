@@ -25,10 +25,7 @@ namespace com.tellavex.jkafka.dto.replicamanager
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public LeaderCount(javax.management.MBeanServerConnection conn)
 		{
-			// The literal is never null, so a new ObjectName is always built; the null branch is
-			// unreachable.
-			ObjectName objectName = "kafka.server:type=ReplicaManager,name=LeaderCount" == null ? null : new ObjectName("kafka.server:type=ReplicaManager,name=LeaderCount");
-			ObjectName name = objectName;
+			ObjectName name = new ObjectName("kafka.server:type=ReplicaManager,name=LeaderCount");
 			// A missing or non-Integer value throws during construction.
 			value = (Integer)JmxUtil.GetAttribute(conn, name, "Value");
 		}
@@ -38,12 +35,12 @@ namespace com.tellavex.jkafka.dto.replicamanager
 			return value;
 		}
 
-		[LineNumberTable((ushort)25)]
+		[LineNumberTable(25)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string toString()
 		{
 			// Prints "null" when the server returned no value.
-			return new StringBuilder().append("LeaderCount{value=").append((object)value).append('}').toString();
+			return new StringBuilder().append("LeaderCount{value=").append(value).append('}').toString();
 		}
 	}
 }

@@ -25,9 +25,7 @@ namespace com.tellavex.jkafka.dto.replicamanager
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public PartitionCount(javax.management.MBeanServerConnection conn)
 		{
-			// The literal cannot be null, so this always takes the ObjectName branch.
-			ObjectName objectName = "kafka.server:type=ReplicaManager,name=PartitionCount" == null ? null : new ObjectName("kafka.server:type=ReplicaManager,name=PartitionCount");
-			ObjectName name = objectName;
+			ObjectName name = new ObjectName("kafka.server:type=ReplicaManager,name=PartitionCount");
 			// A non-Integer value fails the cast and construction throws.
 			value = (Integer)JmxUtil.GetAttribute(conn, name, "Value");
 		}
@@ -37,12 +35,12 @@ namespace com.tellavex.jkafka.dto.replicamanager
 			return value;
 		}
 
-		[LineNumberTable((ushort)25)]
+		[LineNumberTable(25)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string toString()
 		{
 			// A null value prints as "null".
-			return new StringBuilder().append("PartitionCount{value=").append((object)value).append('}').toString();
+			return new StringBuilder().append("PartitionCount{value=").append(value).append('}').toString();
 		}
 	}
 }

@@ -36,12 +36,12 @@ namespace com.tellavex.jkafka.dto.replicamanager
 			return value;
 		}
 
-		[LineNumberTable((ushort)26)]
+		[LineNumberTable(26)]
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string toString()
 		{
 			// The label here differs from the class name, which matters when searching logs.
-			return new StringBuilder().append("KafkaUnderReplicatedPartitionsDto{value=").append((object)value).append('}')
+			return new StringBuilder().append("KafkaUnderReplicatedPartitionsDto{value=").append(value).append('}')
 				.toString();
 		}
 	}

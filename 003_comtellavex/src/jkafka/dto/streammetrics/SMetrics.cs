@@ -66,7 +66,7 @@ namespace com.tellavex.jkafka.dto.streammetrics
 
 		public override string toString()
 		{
-			return new StringBuilder().append("SMetrics{clientId='").append(clientId).append('\'').append(", applicationId='").append(applicationId).append('\'').append(", version='").append(version).append('\'').append(", commitId='").append(commitId).append('\'').append(", aliveStreamThreads=").append((object)aliveStreamThreads).append(", failedStreamThreads=").append((object)failedStreamThreads).append('}')
+			return new StringBuilder().append("SMetrics{clientId='").append(clientId).append('\'').append(", applicationId='").append(applicationId).append('\'').append(", version='").append(version).append('\'').append(", commitId='").append(commitId).append('\'').append(", aliveStreamThreads=").append(aliveStreamThreads).append(", failedStreamThreads=").append(failedStreamThreads).append('}')
 				.toString();
 		}
 	}
