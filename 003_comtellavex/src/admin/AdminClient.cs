@@ -53,8 +53,7 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
                 return java.lang.String.format("%s required username=\"%s\" password=\"%s\";", scramLoginModuleReplace, this.saslUsername, this.saslPassword);
             default:
                 {
-                    string text = java.lang.String.format("未知的 saslMechanism=%s", this.saslMechanism);
-                    throw new java.lang.RuntimeException(text);
+                    throw new java.lang.RuntimeException(java.lang.String.format("未知的 saslMechanism=%s", this.saslMechanism));
                 }
         }
     }
@@ -69,20 +68,20 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
     public virtual void init(string plainLoginModuleReplace, string scramLoginModuleReplace)
     {
         java.util.Properties properties = new java.util.Properties();
-        ((java.util.Hashtable)properties).put((object)"bootstrap.servers", (object)this.bootstrapServer);
+        properties.put("bootstrap.servers", this.bootstrapServer);
         // Any set protocol is passed on; the SASL settings are added for SASL_PLAINTEXT and SASL_SSL.
         if (!com.tellavex.jkafka.StringUtil.isNullOrEmpty(this.securityProtocol))
         {
-            ((java.util.Hashtable)properties).put((object)"security.protocol", (object)this.securityProtocol);
+            properties.put("security.protocol", this.securityProtocol);
             if (java.lang.String.instancehelper_equals(this.securityProtocol, "SASL_PLAINTEXT") || java.lang.String.instancehelper_equals(this.securityProtocol, "SASL_SSL"))
             {
-                ((java.util.Hashtable)properties).put((object)"sasl.mechanism", (object)this.saslMechanism);
-                ((java.util.Hashtable)properties).put((object)"sasl.jaas.config", (object)this.getSaslJaasConfig(plainLoginModuleReplace, scramLoginModuleReplace));
+                properties.put("sasl.mechanism", this.saslMechanism);
+                properties.put("sasl.jaas.config", this.getSaslJaasConfig(plainLoginModuleReplace, scramLoginModuleReplace));
             }
         }
         // The security setters must be called before this point, because changing them afterwards
         // does not affect the client that has already been created.
-        this.adminClient = org.apache.kafka.clients.admin.AdminClient.create((java.util.Map)properties);
+        this.adminClient = org.apache.kafka.clients.admin.AdminClient.create(properties);
     }
 
     // Lists every consumer group in the cluster and fills each with its members, committed offsets
@@ -104,8 +103,8 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
         {
             org.apache.kafka.clients.admin.ConsumerGroupListing listing = (org.apache.kafka.clients.admin.ConsumerGroupListing)iterator.next();
             string groupId = listing.groupId();
-            ((java.util.List)groupIds).add((object)groupId);
-            ((java.util.Map)result).put((object)groupId, (object)new com.tellavex.admin.dto.ConsumerGroupInfo(groupId));
+            groupIds.add(groupId);
+            result.put(groupId, new com.tellavex.admin.dto.ConsumerGroupInfo(groupId));
         }
         this.update(groupIds, result);
         return result;
@@ -121,8 +120,8 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
     {
         java.util.HashMap result = new java.util.HashMap();
         java.util.ArrayList groupIds = new java.util.ArrayList();
-        ((java.util.List)groupIds).add((object)groupId);
-        ((java.util.Map)result).put((object)groupId, (object)new com.tellavex.admin.dto.ConsumerGroupInfo(groupId));
+        groupIds.add(groupId);
+        result.put(groupId, new com.tellavex.admin.dto.ConsumerGroupInfo(groupId));
         this.update(groupIds, result);
         return result;
     }
@@ -144,7 +143,7 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
     private void update(java.util.List groupIds, java.util.Map groupInfos)
     {
         // 这一段是用 consumer 的接口获取该组每个成员消费的分区
-        org.apache.kafka.clients.admin.DescribeConsumerGroupsResult describeConsumerGroupsResult = this.adminClient.describeConsumerGroups((java.util.Collection)groupIds);
+        org.apache.kafka.clients.admin.DescribeConsumerGroupsResult describeConsumerGroupsResult = this.adminClient.describeConsumerGroups(groupIds);
         java.util.Map descriptions = (java.util.Map)describeConsumerGroupsResult.all().get();
         java.util.Iterator iterator = descriptions.entrySet().iterator();
         while (iterator.hasNext())
@@ -152,9 +151,9 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
             java.util.Map.Entry entry = (java.util.Map.Entry)iterator.next();
             string groupId = (string)entry.getKey();
             com.tellavex.admin.dto.ConsumerGroupInfo consumerGroupInfo = null;
-            if (groupInfos.containsKey((object)groupId))
+            if (groupInfos.containsKey(groupId))
             {
-                consumerGroupInfo = (com.tellavex.admin.dto.ConsumerGroupInfo)groupInfos.get((object)groupId);
+                consumerGroupInfo = (com.tellavex.admin.dto.ConsumerGroupInfo)groupInfos.get(groupId);
             }
             org.apache.kafka.clients.admin.ConsumerGroupDescription groupDescription = (org.apache.kafka.clients.admin.ConsumerGroupDescription)entry.getValue();
             java.util.Collection members = groupDescription.members();
@@ -173,9 +172,9 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
                     while (partitionIterator.hasNext())
                     {
                         org.apache.kafka.common.TopicPartition topicPartition = (org.apache.kafka.common.TopicPartition)partitionIterator.next();
-                        groupMember.getTopicPartitions().add((object)topicPartition);
+                        groupMember.getTopicPartitions().add(topicPartition);
                     }
-                    consumerGroupInfo.getGroupMembers().add((object)groupMember);
+                    consumerGroupInfo.getGroupMembers().add(groupMember);
                 }
             }
         }
@@ -202,8 +201,8 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
                 {
                     java.util.Map.Entry committedEntry = (java.util.Map.Entry)committedIterator.next();
                     org.apache.kafka.common.TopicPartition topicPartition = (org.apache.kafka.common.TopicPartition)committedEntry.getKey();
-                    ((java.util.Map)topicPartitionOffsetEarliest).put((object)topicPartition, (object)org.apache.kafka.clients.admin.OffsetSpec.earliest());
-                    ((java.util.Map)topicPartitionOffsetLatest).put((object)topicPartition, (object)org.apache.kafka.clients.admin.OffsetSpec.latest());
+                    topicPartitionOffsetEarliest.put(topicPartition, org.apache.kafka.clients.admin.OffsetSpec.earliest());
+                    topicPartitionOffsetLatest.put(topicPartition, org.apache.kafka.clients.admin.OffsetSpec.latest());
                     org.apache.kafka.clients.consumer.OffsetAndMetadata offsetAndMetadata = (org.apache.kafka.clients.consumer.OffsetAndMetadata)committedEntry.getValue();
                     com.tellavex.admin.dto.GroupTopicPartitionOffset groupTopicPartitionOffset = new com.tellavex.admin.dto.GroupTopicPartitionOffset();
                     groupTopicPartitionOffset.setTopic(topicPartition.topic());
@@ -216,28 +215,28 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
                     while (memberIterator.hasNext())
                     {
                         com.tellavex.admin.dto.GroupMember member = (com.tellavex.admin.dto.GroupMember)memberIterator.next();
-                        int found = 0;
+                        bool found = false;
                         java.util.Iterator partitionIterator = member.getTopicPartitions().iterator();
                         while (partitionIterator.hasNext())
                         {
                             org.apache.kafka.common.TopicPartition tp = (org.apache.kafka.common.TopicPartition)partitionIterator.next();
-                            if (tp.equals((object)topicPartition))
+                            if (tp.equals(topicPartition))
                             {
                                 groupTopicPartitionOffset.setClientId(member.getClientId());
                                 groupTopicPartitionOffset.setClientHost(member.getClientHost());
                                 groupTopicPartitionOffset.setMemberId(member.getMemberId());
-                                found = 1;
+                                found = true;
                                 break;
                             }
                         }
-                        if (found != 0)
+                        if (found)
                         {
                             break;
                         }
                     }
                     // Appended to the existing list, so calling update twice on the same info
                     // duplicates its entries.
-                    offsets.add((object)groupTopicPartitionOffset);
+                    offsets.add(groupTopicPartitionOffset);
                 }
                 java.util.Map waters = this.getTopicPartitionWater(topicPartitionOffsetEarliest, topicPartitionOffsetLatest);
                 java.util.Iterator offsetIterator = offsets.iterator();
@@ -250,7 +249,7 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
                     while (waterIterator.hasNext())
                     {
                         java.util.Map.Entry water = (java.util.Map.Entry)waterIterator.next();
-                        if (java.lang.String.instancehelper_equals(((org.apache.kafka.common.TopicPartition)water.getKey()).topic(), (object)cur.getTopic()) && ((org.apache.kafka.common.TopicPartition)water.getKey()).partition() == cur.getPartitionId())
+                        if (java.lang.String.instancehelper_equals(((org.apache.kafka.common.TopicPartition)water.getKey()).topic(), cur.getTopic()) && ((org.apache.kafka.common.TopicPartition)water.getKey()).partition() == cur.getPartitionId())
                         {
                             cur.setStart(((long[])water.getValue())[0]);
                             cur.setEnd(((long[])water.getValue())[1]);
@@ -270,27 +269,25 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
     })]
     public virtual void resetConsumerGroupOffset(string groupId, string topic, int partitionId, long offset)
     {
-        org.apache.kafka.clients.admin.DescribeConsumerGroupsResult describeConsumerGroupsResult = this.adminClient.describeConsumerGroups((java.util.Collection)java.util.Collections.singletonList((object)groupId));
+        org.apache.kafka.clients.admin.DescribeConsumerGroupsResult describeConsumerGroupsResult = this.adminClient.describeConsumerGroups(java.util.Collections.singletonList(groupId));
         java.util.Map map = (java.util.Map)describeConsumerGroupsResult.all().get();
         // An unknown group may still be described by the broker, typically as Dead, so reaching
         // the not-found branch depends on the broker's answer.
-        if (map.containsKey((object)groupId))
+        if (map.containsKey(groupId))
         {
-            org.apache.kafka.clients.admin.ConsumerGroupDescription groupDescription = (org.apache.kafka.clients.admin.ConsumerGroupDescription)map.get((object)groupId);
+            org.apache.kafka.clients.admin.ConsumerGroupDescription groupDescription = (org.apache.kafka.clients.admin.ConsumerGroupDescription)map.get(groupId);
             string state = groupDescription.state().toString();
-            if (java.lang.String.instancehelper_equals(state, (object)"Empty") || java.lang.String.instancehelper_equals(state, (object)"Dead"))
+            if (java.lang.String.instancehelper_equals(state, "Empty") || java.lang.String.instancehelper_equals(state, "Dead"))
             {
                 java.util.HashMap offsets = new java.util.HashMap();
-                ((java.util.Map)offsets).put((object)new org.apache.kafka.common.TopicPartition(topic, partitionId), (object)new org.apache.kafka.clients.consumer.OffsetAndMetadata(offset));
-                org.apache.kafka.clients.admin.AlterConsumerGroupOffsetsResult alterConsumerGroupOffsetsResult = this.adminClient.alterConsumerGroupOffsets(groupId, (java.util.Map)offsets);
+                offsets.put(new org.apache.kafka.common.TopicPartition(topic, partitionId), new org.apache.kafka.clients.consumer.OffsetAndMetadata(offset));
+                org.apache.kafka.clients.admin.AlterConsumerGroupOffsetsResult alterConsumerGroupOffsetsResult = this.adminClient.alterConsumerGroupOffsets(groupId, offsets);
                 alterConsumerGroupOffsetsResult.all().get();
                 return;
             }
-            string inactiveMessage = java.lang.String.format("Assignments can only be reset if the group '%s' is inactive, but the current state is %s.", groupId, state);
-            throw new java.lang.RuntimeException(inactiveMessage);
+            throw new java.lang.RuntimeException(java.lang.String.format("Assignments can only be reset if the group '%s' is inactive, but the current state is %s.", groupId, state));
         }
-        string notFoundMessage = java.lang.String.format("未能查询到组 %s 的状态", groupId);
-        throw new java.lang.RuntimeException(notFoundMessage);
+        throw new java.lang.RuntimeException(java.lang.String.format("未能查询到组 %s 的状态", groupId));
     }
 
     [LineNumberTable(new byte[]
@@ -299,7 +296,7 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
     })]
     public virtual void DeleteConsumerGroup(java.util.List groupIds)
     {
-        org.apache.kafka.clients.admin.DeleteConsumerGroupsResult deleteConsumerGroupsResult = this.adminClient.deleteConsumerGroups((java.util.Collection)groupIds);
+        org.apache.kafka.clients.admin.DeleteConsumerGroupsResult deleteConsumerGroupsResult = this.adminClient.deleteConsumerGroups(groupIds);
         deleteConsumerGroupsResult.all().get();
     }
 
@@ -309,7 +306,7 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
     })]
     public virtual void DeleteConsumerGroup(string groupId)
     {
-        this.DeleteConsumerGroup(java.util.Collections.singletonList((object)groupId));
+        this.DeleteConsumerGroup(java.util.Collections.singletonList(groupId));
     }
 
     // Resolves "earliest" or "latest" to the partition's current watermark and commits it through
@@ -323,18 +320,17 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
     public virtual void resetConsumerGroupOffset(string groupId, string topic, int partitionId, string offset)
     {
         org.apache.kafka.common.TopicPartition topicPartition = new org.apache.kafka.common.TopicPartition(topic, partitionId);
-        java.util.HashMap map1 = new java.util.HashMap();
-        java.util.HashMap map2 = new java.util.HashMap();
-        ((java.util.Map)map1).put((object)topicPartition, (object)org.apache.kafka.clients.admin.OffsetSpec.earliest());
-        ((java.util.Map)map2).put((object)topicPartition, (object)org.apache.kafka.clients.admin.OffsetSpec.latest());
-        java.util.Map waters = this.getTopicPartitionWater(map1, map2);
-        if (((java.util.Map)waters).containsKey((object)topicPartition))
+        java.util.HashMap topicPartitionOffsetEarliest = new java.util.HashMap();
+        java.util.HashMap topicPartitionOffsetLatest = new java.util.HashMap();
+        topicPartitionOffsetEarliest.put(topicPartition, org.apache.kafka.clients.admin.OffsetSpec.earliest());
+        topicPartitionOffsetLatest.put(topicPartition, org.apache.kafka.clients.admin.OffsetSpec.latest());
+        java.util.Map waters = this.getTopicPartitionWater(topicPartitionOffsetEarliest, topicPartitionOffsetLatest);
+        if (waters.containsKey(topicPartition))
         {
-            long[] value = (long[])((java.util.Map)waters).get((object)topicPartition);
+            long[] value = (long[])waters.get(topicPartition);
             long earliest = value[0];
             long latest = value[1];
-            // A switch on a null string throws in C#, so a null offset fails before the default
-            // branch.
+            // A null offset matches no case and takes the default branch.
             switch (offset)
             {
                 case EARLIEST:
@@ -344,7 +340,7 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
                     this.resetConsumerGroupOffset(groupId, topic, partitionId, latest);
                     return;
                 default:
-                    throw new global::java.lang.IllegalArgumentException("offset 参数必须为 earliest 或 latest");
+                    throw new java.lang.IllegalArgumentException("offset 参数必须为 earliest 或 latest");
             }
         }
     }
@@ -360,7 +356,7 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
     })]
     private java.util.Map getTopicPartitionWater(java.util.Map topicPartitionOffsetEarliest, java.util.Map topicPartitionOffsetLatest)
     {
-        java.util.HashMap hashMap = new java.util.HashMap();
+        java.util.HashMap waters = new java.util.HashMap();
         org.apache.kafka.clients.admin.ListOffsetsResult listOffsetsResult = this.adminClient.listOffsets(topicPartitionOffsetEarliest);
         java.util.Map map = (java.util.Map)listOffsetsResult.all().get();
         java.util.Iterator iterator = map.entrySet().iterator();
@@ -369,9 +365,9 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
             java.util.Map.Entry entry = (java.util.Map.Entry)iterator.next();
             org.apache.kafka.common.TopicPartition key = (org.apache.kafka.common.TopicPartition)entry.getKey();
             org.apache.kafka.clients.admin.ListOffsetsResult.ListOffsetsResultInfo value = (org.apache.kafka.clients.admin.ListOffsetsResult.ListOffsetsResultInfo)entry.getValue();
-            long offset2 = value.offset();
-            ((java.util.Map)hashMap).put((object)key, (object)new long[2]);
-            ((long[])((java.util.Map)hashMap).get((object)key))[0] = (long)offset2;
+            long earliest = value.offset();
+            waters.put(key, new long[2]);
+            ((long[])waters.get(key))[0] = earliest;
         }
         // Two separate round trips, so the pair is not an atomic snapshot: latest can move between
         // the calls.
@@ -383,13 +379,13 @@ public class AdminClient : java.lang.Object, java.io.Closeable, java.lang.AutoCl
             java.util.Map.Entry entry = (java.util.Map.Entry)iterator.next();
             org.apache.kafka.common.TopicPartition tp = (org.apache.kafka.common.TopicPartition)entry.getKey();
             org.apache.kafka.clients.admin.ListOffsetsResult.ListOffsetsResultInfo tpOffsetInfo = (org.apache.kafka.clients.admin.ListOffsetsResult.ListOffsetsResultInfo)entry.getValue();
-            long offset = tpOffsetInfo.offset();
-            if (((java.util.Map)hashMap).containsKey((object)tp))
+            long latest = tpOffsetInfo.offset();
+            if (waters.containsKey(tp))
             {
-                ((long[])((java.util.Map)hashMap).get((object)tp))[1] = (long)offset;
+                ((long[])waters.get(tp))[1] = latest;
             }
         }
-        return hashMap;
+        return waters;
     }
 
     [LineNumberTable(new byte[]

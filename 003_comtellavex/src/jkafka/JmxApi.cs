@@ -31,9 +31,9 @@ namespace com.tellavex.jkafka
 			HashMap env = new HashMap();
 			if (!StringUtil.isNullOrEmpty(username))
 			{
-				((Map)env).put((object)"jmx.remote.credentials", (object)new string[] { username, password });
+				env.put("jmx.remote.credentials", new string[] { username, password });
 			}
-			connector = JMXConnectorFactory.connect(url, (Map)env);
+			connector = JMXConnectorFactory.connect(url, env);
 			connection = connector.getMBeanServerConnection();
 		}
 
@@ -173,7 +173,7 @@ namespace com.tellavex.jkafka
 			Iterator iterator = names.iterator();
 			while (iterator.hasNext())
 			{
-				((List)result).add((object)new SMetrics(connection, (ObjectName)iterator.next()));
+				result.add(new SMetrics(connection, (ObjectName)iterator.next()));
 			}
 			return result;
 		}
