@@ -249,9 +249,9 @@ namespace KafkaAssistant.Views
                     {
                         Clipboard.SetDataObject(topicMetadataModel.Topic);
                     }
-                    else if (objectKey is GroupInfoModel consumerGroupListModel)
+                    else if (objectKey is GroupInfoModel groupInfoModel)
                     {
-                        Clipboard.SetDataObject(consumerGroupListModel.Group);
+                        Clipboard.SetDataObject(groupInfoModel.Group);
                     }
                 }
             }
